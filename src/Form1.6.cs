@@ -1003,12 +1003,12 @@ namespace _350Client
         /// Walks the child controls depth-first and applies resources by each control's Name. A
         /// control whose name has no resource entries is left as it is.
         /// </summary>
-        private void ApplyControlRes(ComponentResourceManager re1, Control ct1)
+        private static void ApplyControlRes(ComponentResourceManager re1, Control ct1)
         {
             foreach (Control control in ct1.Controls)
             {
                 re1.ApplyResources(control, control.Name);
-                this.ApplyControlRes(re1, control);
+                ApplyControlRes(re1, control);
             }
         }
 
@@ -1016,14 +1016,14 @@ namespace _350Client
         /// Only menu items have drop-down children. Other ToolStrip items have their resources
         /// applied only by the caller.
         /// </summary>
-        private void ApplyMenuRes(ComponentResourceManager re1, ToolStripItem ct1)
+        private static void ApplyMenuRes(ComponentResourceManager re1, ToolStripItem ct1)
         {
             if (ct1 is ToolStripMenuItem)
             {
                 foreach (ToolStripItem item in ((ToolStripMenuItem) ct1).DropDownItems)
                 {
                     re1.ApplyResources(item, item.Name);
-                    this.ApplyMenuRes(re1, item);
+                    ApplyMenuRes(re1, item);
                 }
             }
         }

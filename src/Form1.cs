@@ -268,6 +268,90 @@ namespace _350Client
 
         private System.Collections.ArrayList g_fItems = new System.Collections.ArrayList();
 
+        public enum StatusNumber
+        {
+            ST_IDLE = 0,
+            STATUS_OFF = 0,
+            ST_INIT = 1,
+            ST_CONNECTED = 2,
+            ST_READONLY = 3,
+            ST_UNREADONLY = 4,
+            ST_DELETE = 5,
+            ST_DISCONNECT = 6,
+            ST_FILELIST_MANUL = 7,
+            ST_FILELIST_AUTO = 8,
+            ST_DOWNLOAD_FILE = 9,
+            ST_DOWNLOAD_THUMB = 10,
+            ST_SNAPSHOT = 11,
+            ST_SNAPBURST = 12,
+            ST_RECSTEP1_REC = 13,
+            ST_RECSTEP2_DISK = 14,
+            ST_AUTHORIZED = 15,
+            ST_CONTROLROOT = 16,
+            ST_CHANGEPASSWORD = 17,
+
+            ST_RECORD = 100,
+            ST_DATETIME,
+            ST_RECTIME,
+            ST_DETECTMODE,
+            ST_DETECTMODESEN,
+            ST_DETECTIR,
+            ST_SNAPINTERVAL,
+            ST_RESOLUTION,
+            ST_FREQ,
+            ST_CONTRAST,
+            ST_SATUR,
+            ST_BRIGHT,
+            ST_FRAMERATE,
+            ST_VERSION,
+
+            ST_RCGET_ALL = 200,
+            ST_RCGET_S = 213,
+        }
+
+        public enum CustomType
+        {
+            CUSTOM_NONE,
+            CUSTOM_CALVATRO,
+        }
+
+        public static CustomType g_Custom = CustomType.CUSTOM_NONE;
+
+        public enum MsgType
+        {
+            MT_NOSD = 12,
+        }
+
+        private const int VIDEO_BUF_SIZE = 200000;
+        private const int AUDIO_BUF_SIZE = 2048;
+        private const int BUF_DELAY = 1000;
+
+        private string g_sCmdLineParemeter = null;
+
+        private string sVersion = "WebCam Client " + Application.ProductVersion;
+
+        public bool IsFormControlAvailable()
+        {
+            return m_formControl != null && m_formControl.isWindow;
+        }
+
+        public void DebugBuffer(string sTitle, byte[] buf, int len)
+        {
+            StringBuilder sb = new StringBuilder(sTitle);
+            for (int i = 0; i < len && i < buf.Length; i++)
+            {
+                sb.Append(buf[i].ToString("X2")).Append(' ');
+            }
+            DebugPrint(sb.ToString());
+        }
+
+        private void Init_FileListCmd()
+        {
+            g_FileListCurrentIndex = 0;
+            g_FileListPageEnd = false;
+            g_fItems.Clear();
+        }
+
         //debug stack
         private StackTrace g_stackTrace = new StackTrace(1, true);
 
