@@ -1,0 +1,199 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace _350Client.Tests
+{
+    /// <summary>
+    /// Drives Form1 and its windows the way a user does: private handlers are called by name,
+    /// and the message loop is pumped until the program has done its work.
+    /// </summary>
+    public static class UI
+    {
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            Type t = target as Type ?? target.GetType();
+            MethodInfo m = null;
+            for (Type c = t; c != null && m == null; c = c.BaseType)
+            {
+                foreach (MethodInfo mi in c.GetMethods(All | BindingFlags.DeclaredOnly))
+                {
+                    if (mi.Name == method && mi.GetParameters().Length == args.Length)
+                    {
+                        m = mi;
+                        break;
+                    }
+                }
+            }
+            try
+            {
+                return m.Invoke(target is Type ? null : target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>Clicks a handler that takes (sender, EventArgs).</summary>
+        public static void Click(object target, string handler)
+        {
+            Call(target, handler, null, EventArgs.Empty);
+        }
+
+        public static T Get<T>(object target, string name)
+        {
+            for (Type c = target.GetType(); c != null; c = c.BaseType)
+            {
+                FieldInfo f = c.GetField(name, All | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    return (T)f.GetValue(target);
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        public static void Set(object target, string name, object value)
+        {
+            for (Type c = target.GetType(); c != null; c = c.BaseType)
+            {
+                FieldInfo f = c.GetField(name, All | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        /// <summary>Pumps the message loop until the condition holds; false after the time limit.</summary>
+        public static bool Until(Func<bool> condition, int milliseconds = 10000)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                if (condition())
+                {
+                    return true;
+                }
+                Thread.Sleep(10);
+            }
+            return condition();
+        }
+
+        public static void Pump(int milliseconds)
+        {
+            Until(() => false, milliseconds);
+        }
+
+        /// <summary>Shows the main window as Program.Main creates it.</summary>
+        public static Form1 StartMain(string arg = null)
+        {
+            Form1 f = arg == null ? new Form1() : new Form1(arg);
+            f.Show();
+            Pump(200);
+            return f;
+        }
+
+        /// <summary>Answers the next message box with the given button, from a timer on the UI thread.</summary>
+        public static void AnswerNextMessageBox(DialogResult answer)
+        {
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 300 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name.Contains("MessageBox"))
+                    {
+                        t.Stop();
+                        open.DialogResult = answer;
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            t.Start();
+        }
+
+        public static string RepoDir
+        {
+            get
+            {
+                string d = AppDomain.CurrentDomain.BaseDirectory;
+                while (d != null && !Directory.Exists(Path.Combine(d, "stubs")))
+                {
+                    d = Path.GetDirectoryName(d);
+                }
+                return d;
+            }
+        }
+
+        public static int FreePort()
+        {
+            TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+
+    /// <summary>The camera stand-in from stubs/camera, started for one test.</summary>
+    public sealed class CameraStub : IDisposable
+    {
+        public readonly int Port;
+        readonly Process m_proc;
+
+        public CameraStub(string arguments, int port = 0)
+        {
+            Port = port == 0 ? UI.FreePort() : port;
+            ProcessStartInfo psi = new ProcessStartInfo("python3",
+                "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py") + "\" --port " + Port + " " + arguments);
+            psi.UseShellExecute = false;
+            m_proc = Process.Start(psi);
+            Stopwatch sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < 10000)
+            {
+                try
+                {
+                    using (TcpClient c = new TcpClient("127.0.0.1", Port))
+                    {
+                        return;
+                    }
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new TimeoutException("camera stand-in did not start");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!m_proc.HasExited)
+                {
+                    m_proc.Kill();
+                }
+                m_proc.WaitForExit(3000);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+    }
+}
