@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.IO.Ports;
 using System.Management;
 using System.Net.NetworkInformation;
@@ -76,7 +77,8 @@ namespace _350Client
                     }
                 }
             }
-            foreach (ToolStripMenuItem toolStripMenuItem4 in this.cMenuRemote.Items)
+            // The remote menu also holds separators, which carry no resources.
+            foreach (ToolStripMenuItem toolStripMenuItem4 in this.cMenuRemote.Items.OfType<ToolStripMenuItem>())
             {
                 this.g_resource.ApplyResources(toolStripMenuItem4, toolStripMenuItem4.Name);
                 foreach (ToolStripItem toolStripItem4 in toolStripMenuItem4.DropDownItems)

@@ -19,6 +19,5 @@ namespace _350Client
     public class FormDownConfig : Form { public FormDownConfig(Form1 f, NetCamera nc, string d) { } public string m_sDefDir = ""; public int m_nDefMethod = 1; public int m_res = -1; }
     public class FormPassword : Form { public FormPassword(Form1 f, string p) { } public string sNewPassword = ""; }
     public class FormFindEp : Form { public FormFindEp(FormServerInfo f) { } }
-    public class FormChangeLog : Form { }
 }
 namespace Microsoft.DirectX.DirectSound { public class Placeholder { } }

@@ -55,6 +55,7 @@ namespace _350Client
             resources.ApplyResources(this.panelDisplay, "panelDisplay");
             this.panelDisplay.Name = "panelDisplay";
             this.panelDisplay.TabStop = false;
+            this.panelDisplay.Click += new System.EventHandler(this.VideoTabCell_Click);
             // 
             // VideoTabCell
             // 
@@ -63,6 +64,7 @@ namespace _350Client
             this.Controls.Add(this.panelDisplay);
             this.Controls.Add(this.panelToolbar);
             this.Name = "VideoTabCell";
+            this.Click += new System.EventHandler(this.VideoTabCell_Click);
             this.panelToolbar.ResumeLayout(false);
             this.panelToolbar.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.panelDisplay)).EndInit();

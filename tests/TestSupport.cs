@@ -107,10 +107,10 @@ namespace _350Client.Tests
             return f;
         }
 
-        /// <summary>Answers the next message box with the given button, from a timer on the UI thread.</summary>
-        public static void AnswerNextMessageBox(DialogResult answer)
+        /// <summary>Runs the action on the next message box, from a timer on the UI thread.</summary>
+        public static void OnMessageBox(Action<Form> action)
         {
-            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 300 };
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 200 };
             t.Tick += (s, e) =>
             {
                 foreach (Form open in Application.OpenForms)
@@ -118,8 +118,36 @@ namespace _350Client.Tests
                     if (open.GetType().Name.Contains("MessageBox"))
                     {
                         t.Stop();
-                        open.DialogResult = answer;
-                        open.Close();
+                        action(open);
+                        return;
+                    }
+                }
+            };
+            t.Start();
+        }
+
+        /// <summary>Answers the next message box with the given button.</summary>
+        public static void AnswerNextMessageBox(DialogResult answer)
+        {
+            OnMessageBox(box =>
+            {
+                box.DialogResult = answer;
+                box.Close();
+            });
+        }
+
+        /// <summary>Runs the action on the next open form of type T (a dialog shown modally), from a timer on the UI thread.</summary>
+        public static void OnDialog<T>(Action<T> action) where T : Form
+        {
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open is T && open.Visible)
+                    {
+                        t.Stop();
+                        action((T)open);
                         return;
                     }
                 }
