@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Resources;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace _350Client.Tests
+{
+    /// <summary>
+    /// Live view over the LAN: Play, Stop, Mute and the restart, against the camera stand-in's RTSP.
+    /// The picture itself is not checked here; what the stand-in was asked for and the labels are.
+    /// </summary>
+    public class LiveViewTests : IDisposable
+    {
+        Form1 m_form;
+        Process m_camera;
+        readonly List<string> m_seen = new List<string>();
+        readonly int m_rtspPort = UI.FreePort();
+
+        public LiveViewTests()
+        {
+            Registry.LocalMachine.OpenSubKey("SOFTWARE", true).DeleteSubKeyTree("Client5350", false);
+        }
+
+        public void Dispose()
+        {
+            if (m_form != null)
+            {
+                for (int i = 0; i < Screens.Items.Count; i++)
+                {
+                    Screens.SelectedIndex = i;
+                    UI.Click(m_form, "btnStop_Click");
+                }
+                m_form.Close();
+            }
+            if (m_camera != null)
+            {
+                m_camera.Kill();
+                m_camera.WaitForExit(3000);
+            }
+        }
+
+        ComboBox Screens { get { return UI.Get<ComboBox>(m_form, "selPanelDisplay"); } }
+
+        string Label(int cell) { return UI.Get<List<Label>>(m_form, "vlc_label_s")[cell].Text; }
+
+        MyVideoPlayer Cell(int cell) { return (MyVideoPlayer)UI.Get<List<PictureBox>>(m_form, "vlc_panel_s")[cell].Tag; }
+
+        static string Res(string name)
+        {
+            return new ResourceManager("_350Client.Properties.Resources", typeof(Form1).Assembly).GetString(name);
+        }
+
+        /// <summary>The camera in the list as read at start, and the stand-in on its RTSP port.</summary>
+        void Start(string mediaPath, bool camera = true)
+        {
+            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Client5350\CAM0001@127.0.0.1");
+            key.SetValue("name", "Camera1");
+            key.SetValue("RtspPort", m_rtspPort.ToString());
+            key.SetValue("MediaPath", mediaPath);
+            key.SetValue("password", "secret");
+            if (camera)
+            {
+                ProcessStartInfo psi = new ProcessStartInfo("python3", "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py")
+                    + "\" --port " + UI.FreePort() + " --search-port " + UI.FreePort() + " --rtsp-port " + m_rtspPort);
+                psi.UseShellExecute = false;
+                psi.RedirectStandardOutput = true;
+                m_camera = Process.Start(psi);
+                m_camera.OutputDataReceived += (s, e) => { lock (m_seen) { m_seen.Add(e.Data); } };
+                m_camera.BeginOutputReadLine();
+                Assert.True(UI.Until(() => Seen("camera ready")));
+            }
+            m_form = UI.StartMain();
+        }
+
+        bool Seen(string line)
+        {
+            lock (m_seen)
+            {
+                return m_seen.FindAll(l => l != null && l.Equals(line, StringComparison.OrdinalIgnoreCase)).Count > 0;
+            }
+        }
+
+        void Play(int encoder)
+        {
+            UI.Get<ComboBox>(m_form, "selEncode").SelectedIndex = encoder;
+            UI.Click(m_form, "btnPlay_Click");
+        }
+
+        string Setup(string path)
+        {
+            return "rtsp SETUP rtsp://admin:secret@127.0.0.1:" + m_rtspPort + "/" + path + "/";
+        }
+
+        [Theory]
+        [InlineData(0, "mjwebcam", "MJPG")]
+        [InlineData(1, "webcam", "H264")]
+        public void PlayOverLanAsksTheCameraForTheEncodersPath(int encoder, string path, string name)
+        {
+            Start("mjwebcam;webcam");
+            Play(encoder);
+
+            Assert.Equal("127.0.0.1_" + name + "_LAN", Label(0));
+            Assert.Equal(1, Cell(0).bPlaying);
+            Assert.True(UI.Until(() => Seen(Setup(path)), 5000));
+        }
+
+        [Fact]
+        public void EncoderTheCameraDoesNotListIsNotSupported()
+        {
+            Start("mjwebcam", false);
+            Play(1);
+
+            Assert.Equal("H264" + Res("status52"), Label(0));
+            Assert.Equal(0, Cell(0).bPlaying);
+        }
+
+        [Fact]
+        public void EmptyMediaPathIsNoCamera()
+        {
+            Start(";", false);
+            Play(0);
+
+            Assert.Equal(Res("status54"), Label(0));
+            Assert.Equal(0, Cell(0).bPlaying);
+        }
+
+        [Fact]
+        public void StopLeavesAFreshIdleCell()
+        {
+            Start("mjwebcam;webcam");
+            Play(1);
+            MyVideoPlayer playing = Cell(0);
+
+            UI.Click(m_form, "btnStop_Click");
+            Assert.NotSame(playing, Cell(0));
+            Assert.Equal(0, Cell(0).bPlaying);
+            Assert.Null(Cell(0).m_VlcPlayer);
+            Assert.Equal(Res("screen_idle"), Label(0));
+        }
+
+        [Fact]
+        public void MuteReachesThePlayingCellOnly()
+        {
+            Start("mjwebcam;webcam");
+            UI.Get<RadioButton>(m_form, "rbLayout4").Checked = true;
+            Screens.SelectedIndex = 2;
+            Play(0);
+
+            Screens.SelectedIndex = 1;
+            UI.Get<CheckBox>(m_form, "cbMute").Checked = true;
+            Assert.False(Cell(1).bMute);
+            Assert.False(Cell(2).bMute);
+
+            Screens.SelectedIndex = 2;
+            Assert.False(UI.Get<CheckBox>(m_form, "cbMute").Checked);
+            UI.Get<CheckBox>(m_form, "cbMute").Checked = true;
+            Assert.True(Cell(2).bMute);
+        }
+
+        /// <summary>
+        /// The camera the control window is linked to confirmed a new resolution: its cells play again.
+        /// </summary>
+        [Fact]
+        public void RestartPlaysTheSamePathAgain()
+        {
+            Start("mjwebcam;webcam");
+            Play(1);
+            Assert.True(UI.Until(() => Seen(Setup("webcam")), 5000));
+            lock (m_seen) { m_seen.Clear(); }
+
+            UI.Set(m_form, "m_connectNetCamera", Cell(0).m_VlcPlayer.ncPlaying);
+            UI.Call(m_form, "RestartVLC");
+            Assert.True(UI.Until(() => Seen(Setup("webcam")), 5000));
+            Assert.Equal(1, Cell(0).bPlaying);
+        }
+    }
+}
