@@ -634,12 +634,12 @@ namespace _350Client
                 if (IsIPAddress(curNet.m_Address))
                 {
                     ip = System.Net.IPAddress.Parse(curNet.m_Address);
-                    ipe = new System.Net.IPEndPoint(ip, g_defPort);
+                    ipe = new System.Net.IPEndPoint(ip, curNet.m_RcPort);
                 }
                 else
                 {
                     this.hostEntry = System.Net.Dns.GetHostEntry(curNet.m_Address);
-                    ipe = new System.Net.IPEndPoint(hostEntry.AddressList[0], g_defPort);
+                    ipe = new System.Net.IPEndPoint(hostEntry.AddressList[0], curNet.m_RcPort);
                 }
 
                 if (curStatus == StatusNumber.ST_IDLE)

@@ -17,8 +17,6 @@ namespace _350Client
         public ListViewColumnSorter lvwColumnSorter = new ListViewColumnSorter(); }
     public class ListViewColumnSorter : System.Collections.IComparer { public int SortColumn; public SortOrder Order; public int Compare(object a, object b) { return 0; } }
     public class FormDownConfig : Form { public FormDownConfig(Form1 f, NetCamera nc, string d) { } public string m_sDefDir = ""; public int m_nDefMethod = 1; public int m_res = -1; }
-    public class FormPassword : Form { public FormPassword(Form1 f, string p) { } public string sNewPassword = ""; }
-    public class FormFindEp : Form { public FormFindEp(FormServerInfo f) { } }
     public class FormChangeLog : Form { }
 }
 namespace Microsoft.DirectX.DirectSound { public class Placeholder { } }
