@@ -90,9 +90,14 @@ namespace _350Client.Tests
             UI.Click(m_form, "btnPlay_Click");
         }
 
-        string Setup(string path)
+        /// <summary>
+        /// The stand-in was asked for the path and then to play it. Stopping between the two hangs
+        /// Debian's libvlc 3 (its satip access drops the PLAY but waits for the answer).
+        /// </summary>
+        bool Played(string path)
         {
-            return "rtsp SETUP rtsp://admin:secret@127.0.0.1:" + m_rtspPort + "/" + path + "/";
+            return UI.Until(() => Seen("rtsp SETUP rtsp://admin:secret@127.0.0.1:" + m_rtspPort + "/" + path + "/")
+                && Seen("rtsp PLAY rtsp://127.0.0.1:" + m_rtspPort + "/stream=0"), 5000);
         }
 
         [Theory]
@@ -105,7 +110,7 @@ namespace _350Client.Tests
 
             Assert.Equal("127.0.0.1_" + name + "_LAN", Label(0));
             Assert.Equal(1, Cell(0).bPlaying);
-            Assert.True(UI.Until(() => Seen(Setup(path)), 5000));
+            Assert.True(Played(path));
         }
 
         [Fact]
@@ -133,6 +138,7 @@ namespace _350Client.Tests
         {
             Start("mjwebcam;webcam");
             Play(1);
+            Assert.True(Played("webcam"));
             MyVideoPlayer playing = Cell(0);
 
             UI.Click(m_form, "btnStop_Click");
@@ -149,6 +155,7 @@ namespace _350Client.Tests
             UI.Get<RadioButton>(m_form, "rbLayout4").Checked = true;
             Screens.SelectedIndex = 2;
             Play(0);
+            Assert.True(Played("mjwebcam"));
 
             Screens.SelectedIndex = 1;
             UI.Get<CheckBox>(m_form, "cbMute").Checked = true;
@@ -169,12 +176,12 @@ namespace _350Client.Tests
         {
             Start("mjwebcam;webcam");
             Play(1);
-            Assert.True(UI.Until(() => Seen(Setup("webcam")), 5000));
+            Assert.True(Played("webcam"));
             lock (m_seen) { m_seen.Clear(); }
 
             UI.Set(m_form, "m_connectNetCamera", Cell(0).m_VlcPlayer.ncPlaying);
             UI.Call(m_form, "RestartVLC");
-            Assert.True(UI.Until(() => Seen(Setup("webcam")), 5000));
+            Assert.True(Played("webcam"));
             Assert.Equal(1, Cell(0).bPlaying);
         }
     }

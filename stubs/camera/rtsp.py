@@ -55,8 +55,8 @@ def serve(args, conn):
             headers = dict(l.split(":", 1) for l in lines[1:] if ":" in l)
             headers = {k.strip().lower(): v.strip() for k, v in headers.items()}
             status = "200 OK"
+            print("rtsp %s %s" % (method, url), flush=True)
             if method == "SETUP":
-                print("rtsp SETUP " + url, flush=True)
                 path = re.sub(r"^rtsp://[^/]*/?", "", url).strip("/")
                 m = re.search(r"client_port=(\d+)", headers.get("transport", ""))
                 if path not in args.media.split(";") or path == "" or m is None:
