@@ -13,6 +13,8 @@ namespace _350Client
         private string m_url;
         private int m_bufferIndex;
         public NetCamera ncPlaying;
+        // The buffer lengths selBufferLen offers, in its order, in ms.
+        private static readonly int[] m_caching = { 100, 200, 300, 500, 1000, 1500, 2000, 3000, 4000, 5000 };
 
         public VlcPlayer(string pluginPath)
         {
@@ -33,14 +35,14 @@ namespace _350Client
         }
 
         /// <summary>
-        /// Plays the URL; the buffer length's index n buffers (n + 1) * 100 ms of the network stream.
+        /// Plays the URL, buffering the network stream as long as the chosen buffer length.
         /// </summary>
         public void PlayURL(string url, int bufferIndex)
         {
             m_url = url;
             m_bufferIndex = bufferIndex;
             IntPtr media = libvlc_media_new_location(m_vlc, url);
-            libvlc_media_add_option(media, ":network-caching=" + ((bufferIndex + 1) * 100));
+            libvlc_media_add_option(media, ":network-caching=" + m_caching[bufferIndex]);
             libvlc_media_player_set_media(m_player, media);
             libvlc_media_release(media);
             libvlc_media_player_play(m_player);

@@ -12,7 +12,7 @@ import sys
 import tempfile
 import threading
 
-# The clip each path plays: H.264 in TS; MJPEG in TS does not play in libvlc, so the MJPG
+# The clip each path plays, with a tone: H.264 in TS; MJPEG in TS does not play in libvlc, so the MJPG
 # path carries MPEG-2 video, with another test picture to tell the two apart.
 SOURCES = {"mjwebcam": ("testsrc2", "mpeg2video")}
 clips = {}
@@ -27,7 +27,8 @@ def make_clips(args, paths):
             src, codec = SOURCES.get(path, ("testsrc", "libx264"))
             clip = os.path.join(folder, path + ".ts")
             subprocess.run(["ffmpeg", "-v", "error", "-y", "-f", "lavfi", "-i", src + "=size=320x240:rate=15",
-                            "-t", "20", "-c:v", codec, "-pix_fmt", "yuv420p", "-g", "15", "-f", "mpegts", clip],
+                            "-f", "lavfi", "-i", "sine=frequency=440", "-t", "20", "-c:v", codec, "-pix_fmt", "yuv420p",
+                            "-g", "15", "-c:a", "mp2", "-f", "mpegts", clip],
                            stdin=subprocess.DEVNULL, check=True)
             clips[path] = clip
     finally:
