@@ -47,7 +47,7 @@ class Camera:
     def __init__(self, args):
         self.args = args
         self.password = args.password
-        self.values = {"framerate": 25, "resolution": 2, "cliplen": 60, "ir": 0, "interval": 5,
+        self.values = {"framerate": 25, "resolution": 2, "cliplen": 60, "ir": 0, "interval": 10,
                        "freq": 100, "contrast": 8, "saturation": 8, "brightness": 8, "md": 0,
                        "sensitivity": 10}
         self.clock = 0.0          # the camera's clock, as an offset from this machine's
