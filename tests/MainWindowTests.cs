@@ -130,12 +130,12 @@ namespace _350Client.Tests
             CameraList.FindItemWithText("Yard").Selected = true;
             UI.AnswerNextMessageBox(DialogResult.Yes);
             UI.Click(m_form, "cMenuDel_Click");
-            Assert.Equal(1, CameraList.Items.Count);
+            Assert.Single(CameraList.Items);
             Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350\cam02@127.0.0.2"));
 
             UI.AnswerNextMessageBox(DialogResult.Yes);
             UI.Click(m_form, "btnDelNV_Click");
-            Assert.Equal(0, CameraList.Items.Count);
+            Assert.Empty(CameraList.Items);
             Assert.Empty(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350").GetSubKeyNames());
         }
 
@@ -144,7 +144,7 @@ namespace _350Client.Tests
         {
             m_form = UI.StartMain();
             ComboBox screens = UI.Get<ComboBox>(m_form, "selPanelDisplay");
-            Assert.Equal(1, screens.Items.Count);
+            Assert.Single(screens.Items);
 
             UI.Get<RadioButton>(m_form, "rbLayout4").Checked = true;
             Assert.Equal(4, screens.Items.Count);
@@ -155,7 +155,7 @@ namespace _350Client.Tests
             Assert.Equal(2, screens.SelectedIndex);
 
             UI.Get<RadioButton>(m_form, "rbLayout1").Checked = true;
-            Assert.Equal(1, screens.Items.Count);
+            Assert.Single(screens.Items);
             UI.Call(third.panelDisplay, "OnClick", EventArgs.Empty);
             Assert.Equal(0, screens.SelectedIndex);
         }
