@@ -4,7 +4,8 @@ using System.Runtime.InteropServices;
 namespace _350Client
 {
     /// <summary>
-    /// Constants and structs of the vendor's IOTC/AV P2P library.
+    /// Constants and structs of the vendor's IOTC/AV P2P library, laid out as its stand-in
+    /// (stubs/iotc/iotc.h) declares them.
     /// </summary>
     public class IOTC
     {
@@ -14,20 +15,13 @@ namespace _350Client
         public struct st_SInfo
         {
             public byte Mode;
-            public byte CorD;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 21)]
             public byte[] UID;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 17)]
             public byte[] RemoteIP;
             public ushort RemotePort;
-            public ushort TX_Packetcount;
-            public ushort RX_Packetcount;
             public uint IOTCVersion;
-            public ushort VID;
-            public ushort PID;
-            public ushort GID;
             public byte NatType;
-            public byte isSecure;
         }
 
         [StructLayout(LayoutKind.Sequential)]
