@@ -55,11 +55,12 @@ namespace _350Client
                         {
                             oFrame = (TutkFrame)tc.frameBufferList[0];
                         }
-                        else
-                        {
-                            Thread.Sleep((int)unSleep);
-                            continue;
-                        }                         
+                    }
+                    // The wait is outside the lock, so the receive thread can add to the list meanwhile.
+                    if (oFrame == null)
+                    {
+                        Thread.Sleep((int)unSleep);
+                        continue;
                     }
                 }
 
@@ -136,11 +137,12 @@ namespace _350Client
                         {
                             oFrame = (TutkFrame)tc.audioBufferList[0];
                         }
-                        else
-                        {
-                            Thread.Sleep((int)unSleep);
-                            continue;
-                        }                    
+                    }
+                    // The wait is outside the lock, so the receive thread can add to the list meanwhile.
+                    if (oFrame == null)
+                    {
+                        Thread.Sleep((int)unSleep);
+                        continue;
                     }
                 }
                 

@@ -28,17 +28,25 @@ namespace _350Client.Tests
             {
                 int p2pPort = UI.FreePort();
                 Camera = new CameraStub("--search-port " + UI.FreePort() + " --uid " + Uid + " --tutk-password secret --p2p-port " + p2pPort);
-                WaitListening(p2pPort);
-                Environment.SetEnvironmentVariable("IOTC_DEVICE_ADDR", "127.0.0.1:" + p2pPort);
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Client5350\P2PCAM@127.0.0.1"))
+                try
                 {
-                    key.SetValue("name", "P2PCam");
-                    key.SetValue("Tutkid", tutkId);
-                    key.SetValue("Tutkpass", tutkPassword);
+                    WaitListening(p2pPort);
+                    Environment.SetEnvironmentVariable("IOTC_DEVICE_ADDR", "127.0.0.1:" + p2pPort);
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Client5350\P2PCAM@127.0.0.1"))
+                    {
+                        key.SetValue("name", "P2PCam");
+                        key.SetValue("Tutkid", tutkId);
+                        key.SetValue("Tutkpass", tutkPassword);
+                    }
+                    Form = UI.StartMain();
+                    Get<ListView>("selVLCServer").Items[0].Selected = true;
+                    Get<ComboBox>("selNetway").SelectedIndex = 1;
                 }
-                Form = UI.StartMain();
-                Get<ListView>("selVLCServer").Items[0].Selected = true;
-                Get<ComboBox>("selNetway").SelectedIndex = 1;
+                catch (Exception)
+                {
+                    Dispose();
+                    throw;
+                }
             }
 
             public T Get<T>(string name)
@@ -63,11 +71,11 @@ namespace _350Client.Tests
 
             public void Dispose()
             {
-                if (!Form.IsDisposed)
+                if (Form != null && !Form.IsDisposed)
                 {
                     Form.Close();
                 }
-                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Client5350\P2PCAM@127.0.0.1");
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Client5350\P2PCAM@127.0.0.1", false);
                 Camera.Dispose();
             }
 
@@ -111,7 +119,7 @@ namespace _350Client.Tests
             using (Rig rig = new Rig(Uid, "wrong"))
             {
                 UI.Click(rig.Form, "btnPlay_Click");
-                UI.Pump(1000);
+                UI.Pump(500);
                 Assert.True(rig.Client.avIndex < 0);
                 Assert.False(rig.Client.bRunning);
                 Assert.Null(rig.Client.backShowVideo);
