@@ -190,21 +190,21 @@ namespace _350Client.Tests
             ProcessStartInfo psi = new ProcessStartInfo("python3",
                 "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py") + "\" --port " + Port + " " + arguments);
             psi.UseShellExecute = false;
-            m_proc = Process.Start(psi);
-            Stopwatch sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < 10000)
+            psi.RedirectStandardOutput = true;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            m_proc = new Process { StartInfo = psi };
+            m_proc.OutputDataReceived += (s, e) =>
             {
-                try
+                if (e.Data != null && e.Data.Contains("camera ready"))
                 {
-                    using (TcpClient c = new TcpClient("127.0.0.1", Port))
-                    {
-                        return;
-                    }
+                    ready.Set();
                 }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+            };
+            m_proc.Start();
+            m_proc.BeginOutputReadLine();
+            if (ready.WaitOne(20000))
+            {
+                return;
             }
             throw new TimeoutException("camera stand-in did not start");
         }
