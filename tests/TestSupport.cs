@@ -107,10 +107,10 @@ namespace _350Client.Tests
             return f;
         }
 
-        /// <summary>Answers the next message box with the given button, from a timer on the UI thread.</summary>
-        public static void AnswerNextMessageBox(DialogResult answer)
+        /// <summary>Runs the action on the next message box, from a timer on the UI thread.</summary>
+        public static void OnMessageBox(Action<Form> action)
         {
-            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 300 };
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 200 };
             t.Tick += (s, e) =>
             {
                 foreach (Form open in Application.OpenForms)
@@ -118,8 +118,36 @@ namespace _350Client.Tests
                     if (open.GetType().Name.Contains("MessageBox"))
                     {
                         t.Stop();
-                        open.DialogResult = answer;
-                        open.Close();
+                        action(open);
+                        return;
+                    }
+                }
+            };
+            t.Start();
+        }
+
+        /// <summary>Answers the next message box with the given button.</summary>
+        public static void AnswerNextMessageBox(DialogResult answer)
+        {
+            OnMessageBox(box =>
+            {
+                box.DialogResult = answer;
+                box.Close();
+            });
+        }
+
+        /// <summary>Runs the action on the next open form of type T (a dialog shown modally), from a timer on the UI thread.</summary>
+        public static void OnDialog<T>(Action<T> action) where T : Form
+        {
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open is T && open.Visible)
+                    {
+                        t.Stop();
+                        action((T)open);
                         return;
                     }
                 }
@@ -162,21 +190,21 @@ namespace _350Client.Tests
             ProcessStartInfo psi = new ProcessStartInfo("python3",
                 "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py") + "\" --port " + Port + " " + arguments);
             psi.UseShellExecute = false;
-            m_proc = Process.Start(psi);
-            Stopwatch sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < 10000)
+            psi.RedirectStandardOutput = true;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            m_proc = new Process { StartInfo = psi };
+            m_proc.OutputDataReceived += (s, e) =>
             {
-                try
+                if (e.Data != null && e.Data.Contains("camera ready"))
                 {
-                    using (TcpClient c = new TcpClient("127.0.0.1", Port))
-                    {
-                        return;
-                    }
+                    ready.Set();
                 }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+            };
+            m_proc.Start();
+            m_proc.BeginOutputReadLine();
+            if (ready.WaitOne(20000))
+            {
+                return;
             }
             throw new TimeoutException("camera stand-in did not start");
         }
