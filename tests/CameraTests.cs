@@ -20,6 +20,12 @@ namespace _350Client.Tests
             return new ResourceManager("_350Client.Properties.Resources", typeof(Form1).Assembly).GetString(name);
         }
 
+        /// <summary>The stand-in, its search answered on a port of its own.</summary>
+        static CameraStub Camera(string arguments)
+        {
+            return new CameraStub(arguments + " --search-port " + UI.FreePort());
+        }
+
         /// <summary>A camera list holding one camera, as the program saves it.</summary>
         static void SaveCamera(int port, string password, string auth = "1", string root = "0")
         {
@@ -123,17 +129,16 @@ namespace _350Client.Tests
             }
         }
 
+        /// <summary>An SD card folder for the stand-in; these tests leave it empty.</summary>
         static string TempDir()
         {
-            string d = Path.Combine(Path.GetTempPath(), "camera-sd-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(d);
-            return d;
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "camera-tests-sd")).FullName;
         }
 
         [Fact]
         public void RemoteControlReadsEverySetting()
         {
-            using (CameraStub cam = new CameraStub("--password secret --sd " + TempDir()))
+            using (CameraStub cam = Camera("--password secret --sd " + TempDir()))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -164,7 +169,7 @@ namespace _350Client.Tests
         [Fact]
         public void WrongPasswordIsRefused()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "guess");
                 try
@@ -184,7 +189,7 @@ namespace _350Client.Tests
         [Fact]
         public void ChangedControlIsPushedAndReadBack()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -207,7 +212,7 @@ namespace _350Client.Tests
         [Fact]
         public void SnapshotAndBurst()
         {
-            using (CameraStub cam = new CameraStub("--password secret --sd " + TempDir()))
+            using (CameraStub cam = Camera("--password secret --sd " + TempDir()))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -229,7 +234,7 @@ namespace _350Client.Tests
         [Fact]
         public void RecordCountsDownAndStops()
         {
-            using (CameraStub cam = new CameraStub("--password secret --sd " + TempDir()))
+            using (CameraStub cam = Camera("--password secret --sd " + TempDir()))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -261,7 +266,7 @@ namespace _350Client.Tests
         [Fact]
         public void ResetPageAndRestoreDefaults()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -294,7 +299,7 @@ namespace _350Client.Tests
         [Fact]
         public void PasswordChangeIsSaved()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -332,7 +337,7 @@ namespace _350Client.Tests
         public void RefusedGetRestoresTheControl()
         {
             // Without a login the camera refuses every setting.
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "", "0");
                 try
@@ -355,7 +360,7 @@ namespace _350Client.Tests
         [Fact]
         public void NoSdCardRefusesSnapshotAndRecord()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             {
                 Form1 f = OpenRemoteControl(cam, "secret");
                 try
@@ -379,7 +384,7 @@ namespace _350Client.Tests
         [Fact]
         public void ControlRootRefused()
         {
-            using (CameraStub cam = new CameraStub("--password secret"))
+            using (CameraStub cam = Camera("--password secret"))
             using (TcpClient holder = new TcpClient("127.0.0.1", cam.Port))
             {
                 // Another client holds the camera's control.
