@@ -148,7 +148,7 @@ class Camera:
             self.write_talk(payload)
             return None
         if code == 0xa0:
-            return reply(b"CAM-FW 1.0.0  ".ljust(14) + b"MCU-FW 1.0.0  ".ljust(14))
+            return reply(b"CAM-FW 1.0.0  " + b"MCU-FW 1.0.0  ")  # camera, MCU: 14 ASCII each
         if code == 0x12:                # the record poll is answered to anyone
             return reply(self.get(code))
         if code in SETTINGS or code == 0x13:
