@@ -6,8 +6,6 @@ namespace _350Client
     public class VlcPlayer { public VlcPlayer(string p) { } public NetCamera ncPlaying;
         public void SetMute(int m) { } public void SetVolume(int v) { } public void SetRenderWindow(int h) { }
         public void PlayURL(string u, int b) { } public void Stop() { } public void Restart() { } }
-    public class SoundRecord { public enum SoundUsage { UseRecord, UsePlayback } public SoundRecord(Form1 f, SoundUsage u) { }
-        public void RecStop() { } public void RecStart() { } public void SetFileName(string s) { } public void GetVoiceData(int l, byte[] b) { } }
     public class FormFile : Form { public FormFile(Form1 f) { } public bool isWindow;
         public ListView listView1 = new ListView(); public ProgressBar progressDown = new ProgressBar();
         public ImageList imagePreview = new ImageList(), imageListDefault = new ImageList();
@@ -21,4 +19,3 @@ namespace _350Client
     public class FormFindEp : Form { public FormFindEp(FormServerInfo f) { } }
     public class FormChangeLog : Form { }
 }
-namespace Microsoft.DirectX.DirectSound { public class Placeholder { } }
