@@ -2,7 +2,7 @@
 // no sound card), with only the members SoundRecord calls. The microphone hears, in real time, the
 // samples of the WAV file named by DIRECTSOUND_CAPTURE_WAV (silence after its end, or when unset);
 // the speaker appends what it plays to the WAV file named by DIRECTSOUND_PLAYBACK_WAV (created anew
-// by the process's first playback; discarded when unset).
+// by the first playback into it; discarded when unset).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -108,6 +108,7 @@ namespace Microsoft.DirectX.DirectSound
     public class SecondaryBuffer
     {
         static FileStream s_out;
+        static string s_path;
         readonly byte[] m_data;
         readonly WaveFormat m_fmt;
 
@@ -131,8 +132,13 @@ namespace Microsoft.DirectX.DirectSound
             }
             lock (typeof(SecondaryBuffer))
             {
-                if (s_out == null)
+                if (s_path != path)
                 {
+                    if (s_out != null)
+                    {
+                        s_out.Close();
+                    }
+                    s_path = path;
                     s_out = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Read);
                     Wav.WriteHeader(s_out, m_fmt, 0);
                 }
