@@ -101,7 +101,7 @@ namespace _350Client.Tests
             WriteWav(Path.Combine(m_dir, "mic.wav"), mic);
             Environment.SetEnvironmentVariable("DIRECTSOUND_CAPTURE_WAV", Path.Combine(m_dir, "mic.wav"));
             string talk = Path.Combine(m_dir, "talk.wav");
-            m_camera = new CameraStub("--talk-wav \"" + talk + "\"");
+            m_camera = new CameraStub("--search-port " + UI.FreePort() + " --talk-wav \"" + talk + "\"");
             FormControl fc = OpenRemoteControl();
 
             UI.Click(fc, "btnSound_Click");
