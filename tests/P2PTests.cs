@@ -32,6 +32,7 @@ namespace _350Client.Tests
                 {
                     WaitListening(p2pPort);
                     Environment.SetEnvironmentVariable("IOTC_DEVICE_ADDR", "127.0.0.1:" + p2pPort);
+                    Registry.LocalMachine.OpenSubKey("SOFTWARE", true).DeleteSubKeyTree("Client5350", false);
                     using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Client5350\P2PCAM@127.0.0.1"))
                     {
                         key.SetValue("name", "P2PCam");
