@@ -8,7 +8,5 @@ namespace _350Client
         public void PlayURL(string u, int b) { } public void Stop() { } public void Restart() { } }
     public class SoundRecord { public enum SoundUsage { UseRecord, UsePlayback } public SoundRecord(Form1 f, SoundUsage u) { }
         public void RecStop() { } public void RecStart() { } public void SetFileName(string s) { } public void GetVoiceData(int l, byte[] b) { } }
-    public class FormPassword : Form { public FormPassword(Form1 f, string p) { } public string sNewPassword = ""; }
-    public class FormFindEp : Form { public FormFindEp(FormServerInfo f) { } }
 }
 namespace Microsoft.DirectX.DirectSound { public class Placeholder { } }
