@@ -562,8 +562,9 @@ public partial class Form1 : System.Windows.Forms.Form
                         {
                             fileLencmp = 2; //perfect file
                         	// Explorer opens with the finished file selected, and only when its
-                        	// size matches exactly.
-                        	Process.Start("explorer.exe", "/select," + fp);	
+                        	// size matches exactly. The path is quoted, so that its spaces and
+                        	// backslashes reach the file manager as they are.
+                        	Process.Start("explorer.exe", "/select,\"" + fp + "\"");	
                         }
                     }
                 }
