@@ -134,6 +134,7 @@ namespace _350Client
 
         private void InitializeComponent()
         {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
             this.components = new System.ComponentModel.Container();
             this.listView1 = new ListView();
             this.colName = new ColumnHeader();
@@ -206,34 +207,34 @@ namespace _350Client
             }
             this.imageListDefault.Images.Add(blank);
             // 
-            // cMenuFile: the names are Form1's, whose resources ApplyResource gives them
+            // cMenuFile: the items are named and worded as Form1's file menu, in Form1's resources
             // 
             this.cMenuFile.Items.AddRange(new ToolStripItem[] { this.menuRefreshList, this.toolStripMenuItem2, this.menuFileOpen, this.menuFileDown, this.menuFileProtect, this.menuFileDelete });
             this.cMenuFile.Name = "cMenuFile";
             this.menuRefreshList.Name = "menuRefreshList";
-            this.menuRefreshList.Text = "Refresh";
+            resources.ApplyResources(this.menuRefreshList, "menuRefreshList");
             this.menuRefreshList.Click += new EventHandler(this.btnList_Click);
             this.toolStripMenuItem2.DropDownItems.AddRange(new ToolStripItem[] { this.menuLvPreview, this.menuLvDetail });
             this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Text = "View";
+            resources.ApplyResources(this.toolStripMenuItem2, "toolStripMenuItem2");
             this.menuLvPreview.Name = "menuLvPreview";
-            this.menuLvPreview.Text = "Preview";
+            resources.ApplyResources(this.menuLvPreview, "menuLvPreview");
             this.menuLvPreview.Click += new EventHandler(this.menuLvPreview_Click);
             this.menuLvDetail.Checked = true;
             this.menuLvDetail.Name = "menuLvDetail";
-            this.menuLvDetail.Text = "Details";
+            resources.ApplyResources(this.menuLvDetail, "menuLvDetail");
             this.menuLvDetail.Click += new EventHandler(this.menuLvDetail_Click);
             this.menuFileOpen.Name = "menuFileOpen";
-            this.menuFileOpen.Text = "Open";
+            resources.ApplyResources(this.menuFileOpen, "menuFileOpen");
             this.menuFileOpen.Click += new EventHandler(this.btnOpenFile_Click);
             this.menuFileDown.Name = "menuFileDown";
-            this.menuFileDown.Text = "Download";
+            resources.ApplyResources(this.menuFileDown, "menuFileDown");
             this.menuFileDown.Click += new EventHandler(this.btnDownLoad_Click);
             this.menuFileProtect.Name = "menuFileProtect";
-            this.menuFileProtect.Text = "Protect";
+            resources.ApplyResources(this.menuFileProtect, "menuFileProtect");
             this.menuFileProtect.Click += new EventHandler(this.btnProtect_Click);
             this.menuFileDelete.Name = "menuFileDelete";
-            this.menuFileDelete.Text = "Delete";
+            resources.ApplyResources(this.menuFileDelete, "menuFileDelete");
             this.menuFileDelete.Click += new EventHandler(this.btnDelete_Click);
             // 
             // panelRight: the details view's thumbnail and the refresh button
