@@ -43,6 +43,7 @@ namespace _350Client.Tests
             }
             Directory.Delete(m_sd, true);
             Directory.Delete(m_down, true);
+            Registry.LocalMachine.OpenSubKey("SOFTWARE", true).DeleteSubKeyTree("Client5350", false);
         }
 
         static string NewDir(string kind)
