@@ -1,5 +1,5 @@
 """Stands in for the camera's SD card: camera.py hands it the control frames 0xa1..0xa5
-(list, delete, protect, unprotect, read; ../../../shared/PROTOCOL.md, "Files on the camera's SD card").
+(list, delete, protect, unprotect, read; shared/PROTOCOL.md, "Files on the camera's SD card").
 
 The card is the folder given by --sd. Its recordings are the files with 8.3 names (8 + 3 characters,
 the client keys rows by the 11-character name without its dot), listed by name with their modification
