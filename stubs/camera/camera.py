@@ -47,7 +47,7 @@ class Camera:
     def __init__(self, args):
         self.args = args
         self.password = args.password
-        self.values = {"framerate": 25, "resolution": 2, "cliplen": 60, "ir": 0, "interval": 5,
+        self.values = {"framerate": 25, "resolution": 2, "cliplen": 60, "ir": 0, "interval": 10,
                        "freq": 100, "contrast": 8, "saturation": 8, "brightness": 8, "md": 0,
                        "sensitivity": 10}
         self.clock = 0.0          # the camera's clock, as an offset from this machine's
@@ -148,7 +148,7 @@ class Camera:
             self.write_talk(payload)
             return None
         if code == 0xa0:
-            return reply(b"CAM-FW 1.0.0  ".ljust(14) + b"MCU-FW 1.0.0  ".ljust(14))
+            return reply(b"CAM-FW 1.0.0  " + b"MCU-FW 1.0.0  ")  # camera, MCU: 14 ASCII each
         if code == 0x12:                # the record poll is answered to anyone
             return reply(self.get(code))
         if code in SETTINGS or code == 0x13:
