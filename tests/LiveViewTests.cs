@@ -18,7 +18,7 @@ namespace _350Client.Tests
         Form1 m_form;
         Process m_camera;
         readonly List<string> m_seen = new List<string>();
-        readonly int m_rtspPort = UI.FreePort();
+        readonly int m_rtspPort = UI.FreePort(), m_port = UI.FreePort();
 
         public LiveViewTests()
         {
@@ -29,6 +29,11 @@ namespace _350Client.Tests
         {
             if (m_form != null)
             {
+                FormControl fc = UI.Get<FormControl>(m_form, "m_formControl");
+                if (fc != null && fc.isWindow)
+                {
+                    fc.Close();
+                }
                 for (int i = 0; i < Screens.Items.Count; i++)
                 {
                     Screens.SelectedIndex = i;
@@ -62,10 +67,12 @@ namespace _350Client.Tests
             key.SetValue("RtspPort", m_rtspPort.ToString());
             key.SetValue("MediaPath", mediaPath);
             key.SetValue("password", "secret");
+            key.SetValue("RcPort", m_port.ToString());
+            key.SetValue("SupportRC", "1");
             if (camera)
             {
                 ProcessStartInfo psi = new ProcessStartInfo("python3", "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py")
-                    + "\" --port " + UI.FreePort() + " --search-port " + UI.FreePort() + " --rtsp-port " + m_rtspPort);
+                    + "\" --password secret --port " + m_port + " --search-port " + UI.FreePort() + " --rtsp-port " + m_rtspPort);
                 psi.UseShellExecute = false;
                 psi.RedirectStandardOutput = true;
                 m_camera = Process.Start(psi);
@@ -168,19 +175,19 @@ namespace _350Client.Tests
             Assert.True(Cell(2).bMute);
         }
 
-        /// <summary>
-        /// The camera the control window is linked to confirmed a new resolution: its cells play again.
-        /// </summary>
         [Fact]
-        public void RestartPlaysTheSamePathAgain()
+        public void ResolutionChangedInTheControlWindowPlaysTheCellAgain()
         {
             Start("mjwebcam;webcam");
             Play(1);
             Assert.True(Played("webcam"));
             lock (m_seen) { m_seen.Clear(); }
 
-            UI.Set(m_form, "m_connectNetCamera", Cell(0).m_VlcPlayer.ncPlaying);
-            UI.Call(m_form, "RestartVLC");
+            UI.Click(m_form, "cMenuItemRemoteControl_Click");
+            FormControl fc = null;
+            Assert.True(UI.Until(() => (fc = UI.Get<FormControl>(m_form, "m_formControl")) != null
+                && !m_form.timerRemoteGetAll.Enabled && m_form.curStatus == Form1.StatusNumber.ST_CONNECTED));
+            fc.selRcResolution.SelectedIndex = 1 - fc.selRcResolution.SelectedIndex;
             Assert.True(Played("webcam"));
             Assert.Equal(1, Cell(0).bPlaying);
         }

@@ -19,8 +19,8 @@ clips = {}
 clips_ready = threading.Event()
 
 
-def make_clips(args, paths):
-    folder = os.path.join(tempfile.gettempdir(), "camera-rtsp-%d" % args.rtsp_port)
+def make_clips(paths):
+    folder = os.path.join(tempfile.gettempdir(), "camera-rtsp")
     os.makedirs(folder, exist_ok=True)
     try:
         for path in paths:
@@ -28,8 +28,10 @@ def make_clips(args, paths):
             clip = os.path.join(folder, path + ".ts")
             subprocess.run(["ffmpeg", "-v", "error", "-y", "-f", "lavfi", "-i", src + "=size=320x240:rate=15",
                             "-f", "lavfi", "-i", "sine=frequency=440", "-t", "20", "-c:v", codec, "-pix_fmt", "yuv420p",
-                            "-g", "15", "-c:a", "mp2", "-f", "mpegts", clip],
+                            "-g", "15", "-c:a", "mp2", "-f", "mpegts", clip + ".new%d" % os.getpid()],
                            stdin=subprocess.DEVNULL, check=True)
+            # Replaced whole: another stand-in may be sending the clip it made before.
+            os.replace(clip + ".new%d" % os.getpid(), clip)
             clips[path] = clip
     finally:
         clips_ready.set()
@@ -64,9 +66,11 @@ def serve(args, conn):
                     status, path = "404 Not Found", None
                 else:
                     client_port = int(m.group(1))
-            elif method == "PLAY" and path:
+            elif method == "PLAY":
                 clips_ready.wait()
-                if path not in clips:
+                if path is None:
+                    status = "454 Session Not Found"
+                elif path not in clips:
                     status = "500 Internal Server Error"
                 elif sender is None:
                     # The stand-in serves only this machine: RTP goes to 127.0.0.1.
@@ -78,7 +82,7 @@ def serve(args, conn):
                     sender.kill()
                     sender.wait()
                     sender = None
-            elif method not in ("OPTIONS", "PLAY"):
+            elif method != "OPTIONS":
                 status = "501 Not Implemented"
             reply = "RTSP/1.0 %s\r\nCSeq: %s\r\n" % (status, headers.get("cseq", "0"))
             if status.startswith("200"):
@@ -95,7 +99,7 @@ def serve(args, conn):
 
 def start(args):
     paths = [p for p in args.media.split(";") if p]
-    threading.Thread(target=make_clips, args=(args, paths), daemon=True).start()
+    threading.Thread(target=make_clips, args=(paths,), daemon=True).start()
     srv = socket.socket()
     srv.setsockopt(socket.SOL_SOCKET, socket.SO_REUSEADDR, 1)
     srv.bind((args.host, args.rtsp_port))
