@@ -112,23 +112,6 @@ namespace _350Client.Tests
             return payload;
         }
 
-        static int LowFreePort()
-        {
-            for (int port = new Random().Next(2000, 9000); ; port++)
-            {
-                try
-                {
-                    TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, port);
-                    l.Start();
-                    l.Stop();
-                    return port;
-                }
-                catch (SocketException)
-                {
-                }
-            }
-        }
-
         /// <summary>An SD card folder for the stand-in; these tests leave it empty.</summary>
         static string TempDir()
         {
@@ -438,8 +421,7 @@ namespace _350Client.Tests
         public void SearchFindsTheCameraAndAddsIt()
         {
             int search = UI.FreePort();
-            // The camera dialog takes control ports from 1025 to 9999 only.
-            using (CameraStub cam = new CameraStub("--password secret --serial CAM0042 --name Porch --uid ABCD1234 --search-port " + search, LowFreePort()))
+            using (CameraStub cam = new CameraStub("--password secret --serial CAM0042 --name Porch --uid ABCD1234 --search-port " + search, UI.FreePort()))
             {
                 SaveCamera(0, null);
                 Form1 f = UI.StartMain();
@@ -467,12 +449,12 @@ namespace _350Client.Tests
                     }, ep => UI.Get<ListView>(ep, "listView1").Items.Count > 0);
                     UI.Click(f, "btnAddSearch_Click");
                     Assert.Equal("1 Porch 127.0.0.1 CAM0042", listed);
-                    Assert.Equal("Porch 127.0.0.1 CAM0042 " + cam.Port + " 7070 ABCD1234", filled);
+                    Assert.Equal("Porch 127.0.0.1 CAM0042 " + cam.Port + " " + cam.RtspPort + " ABCD1234", filled);
                     ListView list = UI.Get<ListView>(f, "selVLCServer");
                     NetCamera nc = (NetCamera)((ListViewItem)Assert.Single(list.Items)).Tag;
                     // Mono gives registry key names back lower-cased.
                     Assert.Equal("CAM0042", nc.m_serialNo, true);
-                    Assert.Equal(new object[] { "Porch", "127.0.0.1", cam.Port, 7070, "mjwebcam;webcam", 1, 8, "secret", "ABCD1234" },
+                    Assert.Equal(new object[] { "Porch", "127.0.0.1", cam.Port, cam.RtspPort, "mjwebcam;webcam", 1, 8, "secret", "ABCD1234" },
                         new object[] { nc.m_Name, nc.m_Address, nc.m_RcPort, nc.m_RtspPort, nc.m_MediaPath, nc.m_authorized, nc.m_supportControlRoot, nc.m_password, nc.m_TUTKID });
                 }
                 finally

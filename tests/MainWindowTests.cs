@@ -205,7 +205,7 @@ namespace _350Client.Tests
                     dlg.Close();
                 });
                 UI.Click(m_form, "menuChangeLog_Click");
-                Assert.Contains(Application.ProductVersion, log);
+                Assert.Contains(typeof(Form1).Assembly.GetName().Version.ToString(3), log);
                 m_form.DebugPrint("traced");
                 Trace.Flush();
                 Assert.Contains("traced", trace.ToString());

@@ -168,13 +168,24 @@ namespace _350Client.Tests
             }
         }
 
+        static readonly Random s_ports = new Random();
+
+        /// <summary>A free port in the range the camera dialog takes (1025 to 9999).</summary>
         public static int FreePort()
         {
-            TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            for (int port = s_ports.Next(2000, 9000); ; port++)
+            {
+                try
+                {
+                    TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, port);
+                    l.Start();
+                    l.Stop();
+                    return port;
+                }
+                catch (SocketException)
+                {
+                }
+            }
         }
     }
 
@@ -182,13 +193,14 @@ namespace _350Client.Tests
     public sealed class CameraStub : IDisposable
     {
         public readonly int Port;
+        public readonly int RtspPort = UI.FreePort();
         readonly Process m_proc;
 
         public CameraStub(string arguments, int port = 0)
         {
             Port = port == 0 ? UI.FreePort() : port;
             ProcessStartInfo psi = new ProcessStartInfo("python3",
-                "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py") + "\" --port " + Port + " " + arguments);
+                "-u \"" + Path.Combine(UI.RepoDir, "stubs", "camera", "camera.py") + "\" --port " + Port + " --rtsp-port " + RtspPort + " " + arguments);
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             ManualResetEvent ready = new ManualResetEvent(false);

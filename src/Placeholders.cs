@@ -1,6 +1,0 @@
-using System;
-using System.Windows.Forms;
-
-namespace _350Client
-{
-}
