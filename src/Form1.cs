@@ -322,8 +322,8 @@ namespace _350Client
             MT_NOSD = 12,
         }
 
-        private const int VIDEO_BUF_SIZE = 200000;
-        private const int AUDIO_BUF_SIZE = 2048;
+        public const int VIDEO_BUF_SIZE = 200000;
+        public const int AUDIO_BUF_SIZE = 2048;
         private const int BUF_DELAY = 1000;
 
         private string g_sCmdLineParemeter = null;

@@ -6,15 +6,13 @@ namespace _350Client
 {
     public class TutkClient
     {
-        public const int VIDEO_BUF_SIZE = 200000;
-        public const int AUDIO_BUF_SIZE = 2048;
         public TutkClient(int panelIndex) { PanelIndex = panelIndex; }
         public int PanelIndex;
         public Int32 gSID = -9999;
         public Int32 avIndex = -9999;
         public bool bRunning = false;
-        public byte[] Video_buf = new byte[VIDEO_BUF_SIZE];
-        public byte[] Audio_buf = new byte[AUDIO_BUF_SIZE];
+        public byte[] Video_buf = new byte[Form1.VIDEO_BUF_SIZE];
+        public byte[] Audio_buf = new byte[Form1.AUDIO_BUF_SIZE];
         public int video_ret, audio_ret;
         public UInt32 frmNo, audNo;
         public ArrayList frameBufferList = new ArrayList();
