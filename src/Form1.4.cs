@@ -104,9 +104,8 @@ public partial class Form1 : System.Windows.Forms.Form
                 string[] subkeys = key.GetSubKeyNames();
                 foreach (string item in subkeys)
                 {
-                    // IndexOf(...) == 0 is a prefix match, not an equality test, so a serial that
-                    // is a prefix of another serial removes both.
-                    if (item.IndexOf(sNo) == 0)
+                    // Keys are serial@address: match the serial up to its '@'.
+                    if (item.IndexOf(sNo + "@") == 0)
                         key.DeleteSubKeyTree(item);
                 }
                 LoadServerList();
