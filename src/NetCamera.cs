@@ -32,12 +32,13 @@ namespace _350Client
             {
                 return false;
             }
-            return m_serialNo == nc.m_serialNo && m_Address == nc.m_Address;
+            return string.Equals(m_serialNo, nc.m_serialNo, StringComparison.OrdinalIgnoreCase)
+                && string.Equals(m_Address, nc.m_Address, StringComparison.OrdinalIgnoreCase);
         }
 
         public override int GetHashCode()
         {
-            return (m_serialNo + "@" + m_Address).GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(m_serialNo + "@" + m_Address);
         }
     }
 

@@ -110,7 +110,14 @@ namespace _350Client.Tests
         {
             m_form = UI.StartMain();
             AddByHand("Door", "127.0.0.1", "cam01", "secret");
-            AddByHand("Yard", "127.0.0.2", "cam02", "secret");
+            AddByHand("Yard", "127.0.0.1", "cam012", "secret");
+            Assert.Equal(2, CameraList.Items.Count);
+
+            // The same serial and address again, in capitals, is warned about and overwrites.
+            bool warned = false;
+            UI.OnMessageBox(box => { warned = true; box.Close(); });
+            AddByHand("Door", "127.0.0.1", "CAM01", "secret");
+            Assert.True(warned);
             Assert.Equal(2, CameraList.Items.Count);
 
             ListViewItem door = CameraList.FindItemWithText("Door");
@@ -127,11 +134,12 @@ namespace _350Client.Tests
             Assert.Equal("6000", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350\cam01@127.0.0.1").GetValue("RcPort"));
             Assert.NotNull(CameraList.FindItemWithText("Front door"));
 
-            CameraList.FindItemWithText("Yard").Selected = true;
+            // Deleting cam01 leaves cam012, whose serial begins with it.
+            CameraList.FindItemWithText("Front door").Selected = true;
             UI.AnswerNextMessageBox(DialogResult.Yes);
             UI.Click(m_form, "cMenuDel_Click");
-            Assert.Single(CameraList.Items);
-            Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350\cam02@127.0.0.2"));
+            Assert.Equal("Yard", CameraList.Items[0].Text);
+            Assert.Equal(new[] { "cam012@127.0.0.1" }, Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350").GetSubKeyNames());
 
             UI.AnswerNextMessageBox(DialogResult.Yes);
             UI.Click(m_form, "btnDelNV_Click");
