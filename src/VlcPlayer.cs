@@ -43,6 +43,7 @@ namespace _350Client
             m_bufferIndex = bufferIndex;
             IntPtr media = libvlc_media_new_location(m_vlc, url);
             libvlc_media_add_option(media, ":network-caching=" + m_caching[bufferIndex]);
+            libvlc_media_add_option(media, ":live-caching=" + m_caching[bufferIndex]);
             libvlc_media_player_set_media(m_player, media);
             libvlc_media_release(media);
             libvlc_media_player_play(m_player);
