@@ -1127,10 +1127,10 @@ namespace _350Client
                         tmpCamera.m_MediaPath=rkVS.GetValue("MediaPath","webcam").ToString();
                         tmpCamera.m_supportRc=int.Parse(rkVS.GetValue("SupportRC","0").ToString());
                         tmpCamera.m_authorized=int.Parse(rkVS.GetValue("Authorization","1").ToString());
-                        tmpCamera.m_password = rkVS.GetValue("password", "").ToString();
+                        tmpCamera.m_password = UnprotectRegisterValue(rkVS.GetValue("password", "").ToString());
                         tmpCamera.m_supportControlRoot = int.Parse(rkVS.GetValue("Controlroot", "0").ToString());
                         tmpCamera.m_TUTKID = rkVS.GetValue("Tutkid", "").ToString();
-                        tmpCamera.m_TUTKPassword = rkVS.GetValue("Tutkpass", "").ToString();
+                        tmpCamera.m_TUTKPassword = UnprotectRegisterValue(rkVS.GetValue("Tutkpass", "").ToString());
 
                         ListViewItem curCameraView=new ListViewItem(tmpCamera.m_Name);
                         curCameraView.Tag=tmpCamera;

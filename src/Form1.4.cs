@@ -62,10 +62,10 @@ public partial class Form1 : System.Windows.Forms.Form
                     key1.SetValue("MediaPath", nc.m_MediaPath);
                     key1.SetValue("SupportRC", nc.m_supportRc.ToString());
                     key1.SetValue("Authorization", nc.m_authorized.ToString());
-                    key1.SetValue("password", nc.m_password);
+                    key1.SetValue("password", ProtectRegisterValue(nc.m_password));
                     key1.SetValue("Controlroot", nc.m_supportControlRoot.ToString());
                     key1.SetValue("Tutkid", nc.m_TUTKID);
-                    key1.SetValue("Tutkpass", nc.m_TUTKPassword);
+                    key1.SetValue("Tutkpass", ProtectRegisterValue(nc.m_TUTKPassword));
                 }
                 else
                 {
@@ -78,13 +78,42 @@ public partial class Form1 : System.Windows.Forms.Form
                     key2.SetValue("MediaPath", nc.m_MediaPath);
                     key2.SetValue("SupportRC", nc.m_supportRc.ToString());
                     key2.SetValue("Authorization", nc.m_authorized.ToString());
-                    key2.SetValue("password", nc.m_password);
+                    key2.SetValue("password", ProtectRegisterValue(nc.m_password));
                     key2.SetValue("Controlroot", nc.m_supportControlRoot.ToString());
                     key2.SetValue("Tutkid", nc.m_TUTKID);
-                    key2.SetValue("Tutkpass", nc.m_TUTKPassword);
+                    key2.SetValue("Tutkpass", ProtectRegisterValue(nc.m_TUTKPassword));
                 }
             }
     }
+    /// <summary>
+    /// The passwords are kept under HKLM, which every user can read, so they are stored encrypted
+    /// for the current user (DPAPI) as base64.
+    /// </summary>
+    private static string ProtectRegisterValue(string sValue)
+    {
+        return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(sValue), null, DataProtectionScope.CurrentUser));
+    }
+
+    /// <summary>
+    /// A value that does not decrypt for this user, such as one saved in plain text before, is
+    /// taken as it stands.
+    /// </summary>
+    private static string UnprotectRegisterValue(string sValue)
+    {
+        try
+        {
+            return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(sValue), null, DataProtectionScope.CurrentUser));
+        }
+        catch (FormatException)
+        {
+            return sValue;
+        }
+        catch (CryptographicException)
+        {
+            return sValue;
+        }
+    }
+
     /// <summary>
     /// This deletes every subkey whose name starts with sNo, which covers all "serial@address"
     /// entries for a serial. The server list is reloaded from the registry only when something

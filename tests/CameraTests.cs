@@ -306,7 +306,8 @@ namespace _350Client.Tests
                     UI.Click(fc, "btnRcPassword_Click");
                     Assert.True(UI.Until(() => f.EnableRemoteControl_flag && f.curStatus == Form1.StatusNumber.ST_CONNECTED));
                     Assert.Equal(new[] { true, true }, refused);
-                    Assert.Equal("fresh", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350\CAM0001@127.0.0.1").GetValue("password"));
+                    UI.Call(f, "LoadServerList");
+                    Assert.Equal("fresh", ((NetCamera)UI.Get<ListView>(f, "selVLCServer").Items[0].Tag).m_password);
                     Assert.Equal(new byte[] { 0, 8 }, Ask(cam.Port, "fresh", 0x1c));
                 }
                 finally

@@ -58,11 +58,13 @@ namespace _350Client.Tests
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Client5350\cam01@127.0.0.1");
             Assert.Equal("Door", key.GetValue("name"));
             Assert.Equal("5566", key.GetValue("RcPort"));
-            Assert.Equal("secret", key.GetValue("password"));
+            // Other users can read the key, so the password is not kept in it as typed.
+            Assert.DoesNotContain("secret", (string)key.GetValue("password"));
 
             m_form.Close();
             m_form = UI.StartMain();
             NetCamera nc = (NetCamera)CameraList.Items[0].Tag;
+            Assert.Equal("secret", nc.m_password);
             Assert.Equal("127.0.0.1", nc.m_Address);
             Assert.Equal(7070, nc.m_RtspPort);
             Assert.Equal("mjwebcam;webcam", nc.m_MediaPath);
