@@ -1042,7 +1042,7 @@ namespace _350Client
                             {
                                 // A finished file of the expected size is replaced only if the
                                 // user agrees. A file of a different size is renamed to ".old" so
-                                // it is not overwritten.
+                                // it is not overwritten; an earlier ".old" gives way to it.
                                 if (fi.Length == g_curDownFileLength)
                                 {
                                     DialogResult result = MessageBox.Show(FileName+Properties.Resources.msg1, Properties.Resources.msgtitle1, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
@@ -1059,6 +1059,7 @@ namespace _350Client
                                 }
                                 else
                                 {
+                                    File.Delete(fi.FullName + ".old");
                                     File.Move(fi.FullName, fi.FullName + ".old");
                                     g_curDownFileOffset = 0;
                                 }

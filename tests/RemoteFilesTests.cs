@@ -196,6 +196,15 @@ namespace _350Client.Tests
             Assert.Equal(data, File.ReadAllBytes(Path.Combine(m_down, "MOV00001.AVI")));
             Assert.False(File.Exists(Path.Combine(m_down, "MOV00001.AVI.tmp")));
             Assert.False(Window.progressDown.Visible);
+
+            // A local copy of another size is kept as .old, in place of an earlier .old.
+            File.WriteAllText(Path.Combine(m_down, "MOV00001.AVI"), "changed");
+            File.WriteAllText(Path.Combine(m_down, "MOV00001.AVI.old"), "earlier");
+            Select("MOV00001.AVI");
+            Download("rbRestart");
+            Assert.True(UI.Until(() => File.Exists(Path.Combine(m_down, "MOV00001.AVI")) && new FileInfo(Path.Combine(m_down, "MOV00001.AVI")).Length == data.Length && Idle && UI.Get<int>(m_form, "g_DownRunning") == 0));
+            Assert.Equal(data, File.ReadAllBytes(Path.Combine(m_down, "MOV00001.AVI")));
+            Assert.Equal("changed", File.ReadAllText(Path.Combine(m_down, "MOV00001.AVI.old")));
         }
 
         [Fact]
