@@ -31,7 +31,7 @@ namespace _350Client
             if (sS == "R")
                 return "RW";
             else
-                return "RW";
+                return "R";
         }
         public void FileForm_btnList_Click(System.Object sender, System.EventArgs e)
         {
@@ -797,6 +797,7 @@ namespace _350Client
                 g_OperationBuf = -1;
                 FormDownConfig formDown = new FormDownConfig(this, m_connectNetCamera,GetDownDirectoryInfo());
                 formDown.ShowDialog();
+                formDown.Dispose();
                 g_OperationBuf = 4;
                 // m_res 0 means the user confirmed. The chosen folder is saved for this camera and
                 // becomes the target of every file in this batch.
@@ -987,7 +988,7 @@ namespace _350Client
         /// <summary>
         /// This fills g_curDownFilePath, g_curDownFileOffset and g_curDownFileLength for the
         /// current file. The path always ends in ".tmp" and stays unchanged when the camera address
-        /// is empty or the caller is not an administrator.
+        /// is empty, the caller is not an administrator or the camera has no registry entry.
         /// </summary>
         private void GetDownFileInfo(string sFileID, string FileName)
         {
@@ -1004,7 +1005,11 @@ namespace _350Client
                 RegistryKey rkLocal = Registry.LocalMachine;
                 RegistryKey rkSoftware = rkLocal.OpenSubKey("SOFTWARE", true);
                 RegistryKey cmQuavivel = rkSoftware.OpenSubKey(g_sApplicationName, true);
-                RegistryKey cmSubQuavivel = cmQuavivel.OpenSubKey(m_connectNetCamera.m_serialNo + "@" + m_connectNetCamera.m_Address, true);
+                RegistryKey cmSubQuavivel = cmQuavivel == null ? null : cmQuavivel.OpenSubKey(m_connectNetCamera.m_serialNo + "@" + m_connectNetCamera.m_Address, true);
+                if (cmSubQuavivel == null)
+                {
+                    return;
+                }
                 // The value named by the file ID is the folder this file was last downloaded into.
                 // It is what allows a resume to find the same .tmp.
                 string sFile = cmSubQuavivel.GetValue(sFileID, "").ToString();

@@ -194,6 +194,7 @@ namespace _350Client
                 this.AddClientRegister(formServerInfo.m_NetCamera);
                 this.LoadServerList();
             }
+            formServerInfo.Dispose();
         }
 
         private void rbLayout4_CheckedChanged(object sender, EventArgs e)

@@ -185,6 +185,7 @@ namespace _350Client
             {
                 Trace.WriteLine("seleck ok");
             }
+            findForm.Dispose();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
