@@ -506,14 +506,19 @@ namespace _350Client
                 try
                 {
                     // Reads are collected until exactly 6 bytes have arrived and byte 1 echoes
-                    // command 18. If the total skips past 6, the loop never ends.
+                    // command 18. No read goes past the 6 bytes, so a closed connection, or a
+                    // 6-byte reply to another command, ends in the catch below.
                     do
                     {
                         lock (this)
                         {
-                            rs = tcp_stream.Read(receiveByte, 0, receiveByte.Length);
+                            rs = tcp_stream.Read(receiveByte, 0, 6 - i);
                         }
-                        receiveByte.CopyTo(orderBuf, i);
+                        if (rs == 0)
+                        {
+                            throw new IOException("connection closed");
+                        }
+                        Array.Copy(receiveByte, 0, orderBuf, i, rs);
                         i = i + rs;
                     } while (i != 6 || orderBuf[1] != 18);
                     DebugPrint("Lock8051FileSystem," + receiveByte[5].ToString());
@@ -569,13 +574,19 @@ namespace _350Client
             int i = 0;
             try
             {
+                // The reply is read up to its 6 bytes and no further; a closed connection ends in
+                // the catch below.
                 do
                 {
                     lock (this)
                     {
-                        rs = tcp_stream.Read(receiveByte, 0, receiveByte.Length);
+                        rs = tcp_stream.Read(receiveByte, 0, 6 - i);
                     }
-                    receiveByte.CopyTo(orderBuf, i);
+                    if (rs == 0)
+                    {
+                        throw new IOException("connection closed");
+                    }
+                    Array.Copy(receiveByte, 0, orderBuf, i, rs);
                     i = i + rs;
                 } while (i != 6);
 

@@ -247,6 +247,26 @@ namespace _350Client.Tests
         }
 
         [Fact]
+        public void CameraGoneEndsThePollInsteadOfHanging()
+        {
+            CameraStub cam = Camera("--password secret --sd " + TempDir());
+            Form1 f = OpenRemoteControl(cam, "secret");
+            try
+            {
+                WindowRead(f);
+                cam.Dispose();
+                // The tick is run off the UI thread, so that a poll that never returns fails here.
+                System.Threading.Tasks.Task tick = System.Threading.Tasks.Task.Run(() => UI.Click(f, "timerRefresh_Tick"));
+                Assert.True(tick.Wait(5000));
+                Assert.Equal(Form1.StatusNumber.ST_IDLE, f.curStatus);
+            }
+            finally
+            {
+                Close(f);
+            }
+        }
+
+        [Fact]
         public void ResetPageAndRestoreDefaults()
         {
             using (CameraStub cam = Camera("--password secret"))
