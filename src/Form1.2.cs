@@ -1587,9 +1587,12 @@ namespace _350Client
             }
             catch (Exception exception)
             {
-                // Any exception is only logged. curStatus and the buttons stay as they were at the
-                // point of failure.
+                // The exception is logged, and the link goes back to connected with the buttons
+                // enabled, as at the end of a reply.
                 DebugPrint("complete: \n" + exception.Message);
+                curStatus = StatusNumber.ST_CONNECTED;
+                g_OperationBuf = 0;
+                EnableButtons(true);
             }
         }
     }
