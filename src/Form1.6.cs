@@ -161,7 +161,7 @@ namespace _350Client
                             {
                                 flag = false;
                             }
-                            if ((this.m_RmStatus.rmResolution == 2) && (this.m_formControl.selRcResolution.SelectedIndex == 1))
+                            else if ((this.m_RmStatus.rmResolution == 2) && (this.m_formControl.selRcResolution.SelectedIndex == 1))
                             {
                                 flag = false;
                             }
