@@ -317,7 +317,8 @@ public partial class Form1 : System.Windows.Forms.Form
                         // This advances past one whole 8-byte group, which is four pixels.
                         g_YUVStartPos += 8;
                     }
-                    Image localImage = Image.FromHbitmap(image.GetHbitmap());
+                    // The bitmap itself is the thumbnail, so no GDI copy is left to free.
+                    Image localImage = image;
                     if (g_curThumbDownloading >= 0 && g_curThumbDownloading < m_formFile.listView1.Items.Count)
                     {
                         ((MyTag)m_formFile.listView1.Items[g_curThumbDownloading].Tag).iTag = localImage;
