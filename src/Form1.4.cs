@@ -905,19 +905,22 @@ public partial class Form1 : System.Windows.Forms.Form
                     else if (client.video_ret == -20015) // AV_ER_SESSION_CLOSE_BY_REMOTE
                     {
                         DebugPrint("[thread_ReceiveVideo] AV_ER_SESSION_CLOSE_BY_REMOTE\n");
-                        // A break ends the whole pass over the cells, so the remaining cells are
-                        // skipped until the outer loop starts again from cell 0.
-                        break;
+                        // A session that has ended waits like one with no data, and the pass goes
+                        // on to the remaining cells.
+                        Thread.Sleep(100);
+                        continue;
                     }
                     else if (client.video_ret == -20016) // AV_ER_REMOTE_TIMEOUT_DISCONNECT
                     {
                         DebugPrint("[thread_ReceiveVideo] AV_ER_REMOTE_TIMEOUT_DISCONNECT\n");
-                        break;
+                        Thread.Sleep(100);
+                        continue;
                     }
                     else if (client.video_ret == -14) // invalid session
                     {
                         DebugPrint("[thread_ReceiveVideo] Session cant be used anymore\n");
-                        break;
+                        Thread.Sleep(100);
+                        continue;
                     }
                     else if (client.video_ret > 0)
                     {
@@ -962,11 +965,9 @@ public partial class Form1 : System.Windows.Forms.Form
                 if (client != null && client.bRunning == true)
                 {
                     client.audio_ret = avCheckAudioBuf(client.avIndex);
-                    // A negative buffer count ends the pass over the cells. Fewer than 30 queued
-                    // units waits 100 ms instead of reading.
-                    if (client.audio_ret < 0)
-                        break;
-                    else if (client.audio_ret < 30)
+                    // A negative buffer count, or fewer than 30 queued units, waits 100 ms
+                    // instead of reading.
+                    if (client.audio_ret < 30)
                         Thread.Sleep(100);
                     else
                     {
@@ -974,17 +975,20 @@ public partial class Form1 : System.Windows.Forms.Form
                         if (client.audio_ret == -20015) // AV_ER_SESSION_CLOSE_BY_REMOTE
                         {
                             DebugPrint("[thread_ReceiveAudio] AV_ER_SESSION_CLOSE_BY_REMOTE\n");
-                            break;
+                            Thread.Sleep(100);
+                            continue;
                         }
                         else if (client.audio_ret == -20016) // AV_ER_REMOTE_TIMEOUT_DISCONNECT
                         {
                             DebugPrint("[thread_ReceiveAudio] AV_ER_REMOTE_TIMEOUT_DISCONNECT\n");
-                            break;
+                            Thread.Sleep(100);
+                            continue;
                         }
                         else if (client.audio_ret == -14) // invalid session
                         {
                             DebugPrint("[thread_ReceiveAudio] Session cant be used anymore\n");
-                            break;
+                            Thread.Sleep(100);
+                            continue;
                         }
                         else if (client.audio_ret == -20014) // AV_ER_LOSED_THIS_FRAME
                         {

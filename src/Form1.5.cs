@@ -76,14 +76,26 @@ namespace _350Client
                     {
                         MemoryStream ms = new MemoryStream(oFrame.buf);
                         // Each buffer must hold a complete encoded still image. A frame that fails
-                        // to decode is logged and kept at the head, so the same frame is retried
-                        // on every later pass.
+                        // to decode is logged and dropped.
                         Image newImage = Image.FromStream(ms);
-                        if (newImage != null)
+                        // The cell is changed on the UI thread, and only while the stream runs, so
+                        // a frame queued before a stop does not come back; the picture it
+                        // replaces is released.
+                        this.BeginInvoke((MethodInvoker)delegate
                         {
+                            if (!tc.bRunning)
+                            {
+                                newImage.Dispose();
+                                return;
+                            }
+                            Image oldImage = this.vlc_panel_s[tc.PanelIndex].Image;
                             this.vlc_panel_s[tc.PanelIndex].Image = newImage;
-                        }
-                        vlc_panel_s[tc.PanelIndex].SizeMode = PictureBoxSizeMode.Zoom;
+                            vlc_panel_s[tc.PanelIndex].SizeMode = PictureBoxSizeMode.Zoom;
+                            if (oldImage != null)
+                            {
+                                oldImage.Dispose();
+                            }
+                        });
                         lock (this)
                         {
                             tc.frameBufferList.RemoveAt(0);
@@ -93,6 +105,11 @@ namespace _350Client
                     catch (Exception ex)
                     {
                         DebugPrint("doShowTutk Exception:" + ex.Message);
+                        lock (this)
+                        {
+                            tc.frameBufferList.Remove(oFrame);
+                        }
+                        oFrame = null;
                     }
                 }
                 else

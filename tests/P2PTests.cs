@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.Net.Sockets;
 using System.Resources;
 using System.Threading;
@@ -111,6 +112,38 @@ namespace _350Client.Tests
                 Assert.Equal(Uid + "_P2P", rig.Label.Text);
                 Assert.True(UI.Until(() => rig.Cell.Image != null));
                 Assert.True(UI.Until(() => rig.Client.audNo > 0));
+
+                // A frame that is no picture is passed over, and the pictures after it still come.
+                TutkClient tc = rig.Client;
+                TutkFrame bad;
+                lock (rig.Form)
+                {
+                    bad = new TutkFrame(tc.frameBufferList.Count > 0 ? ((TutkFrame)tc.frameBufferList[tc.frameBufferList.Count - 1]).timestamp : tc.g_ShowTimestamp, 16);
+                    tc.frameBufferList.Add(bad);
+                }
+                Assert.True(UI.Until(() => { lock (rig.Form) { return !tc.frameBufferList.Contains(bad); } }));
+                Image shown = rig.Cell.Image;
+                Assert.True(UI.Until(() => rig.Cell.Image != shown));
+            }
+        }
+
+        [Fact]
+        public void DeviceGoneLeavesTheReceiveLoopWaitingAndStopStillWorks()
+        {
+            using (Rig rig = new Rig(Uid, "secret"))
+            {
+                UI.Click(rig.Form, "btnPlay_Click");
+                Assert.True(UI.Until(() => rig.Cell.Image != null));
+                TutkClient tc = rig.Client;
+                rig.Camera.Dispose();
+                Assert.True(UI.Until(() => tc.video_ret == -20015));
+                // The ended session is polled with pauses, not in a busy loop.
+                TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+                UI.Pump(1000);
+                Assert.True(Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromMilliseconds(500));
+                UI.Click(rig.Form, "btnStop_Click");
+                Assert.Equal(-9999, tc.avIndex);
+                Assert.Null(rig.Cell.Image);
             }
         }
 
