@@ -956,6 +956,9 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void doAudioWork()
     {
+        // The audio thread has a frame header of its own, so the video thread's timestamps are
+        // not overwritten by audio ones.
+        IOTC.st_FRAMEINFO frameInfo = new IOTC.st_FRAMEINFO();
         while (true)
         {
             for (int i = 0; i < g_VideoCellCount; i++)
