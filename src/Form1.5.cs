@@ -340,11 +340,9 @@ namespace _350Client
                 // A fresh player is put in place so the workers of any later stream do not see the
                 // stopped client.
                 vlc_panel_s[selPanelDisplay.SelectedIndex].Tag = new MyVideoPlayer();
+                vlc_panel_s[selPanelDisplay.SelectedIndex].Image = null;
+                vlc_label_s[selPanelDisplay.SelectedIndex].Visible = true;
             }
-            // This line runs even when no panel is selected. With SelectedIndex at -1 the array
-            // index throws.
-            vlc_panel_s[selPanelDisplay.SelectedIndex].Image = null;
-            vlc_label_s[selPanelDisplay.SelectedIndex].Visible = true;
         }
 
 
