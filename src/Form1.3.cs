@@ -170,8 +170,6 @@ namespace _350Client
                         }
                     }
                 }
-                avDeInitialize();
-                IOTC_DeInitialize();
                 if (backRecvVideo != null)
                 {
                     backRecvVideo.Abort();
@@ -184,6 +182,9 @@ namespace _350Client
                     backRecvAudio.Join();
                     backRecvAudio = null;
                 }
+                // The receive threads have ended before the libraries are torn down.
+                avDeInitialize();
+                IOTC_DeInitialize();
 
                 Control.CheckForIllegalCrossThreadCalls = true;
 
