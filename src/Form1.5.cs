@@ -43,8 +43,8 @@ namespace _350Client
                     continue;                
                 }
 
-                // A frame is held across passes until its timestamp is due. It is only removed
-                // from the buffer after it has been shown without an exception.
+                // A frame is held across passes until its timestamp is due. It is removed from
+                // the buffer once it has been shown, or has failed to be.
                 if (oFrame == null)
                 {
                     // The frame and audio lists are filled elsewhere under lock(this), so the peek
