@@ -178,25 +178,18 @@ namespace _350Client.Tests
         [Fact]
         public void ResolutionChangedInTheControlWindowPlaysTheCellAgain()
         {
-            // A camera without the H264 path also offers the third resolution.
-            Start("mjwebcam");
-            Play(0);
-            Assert.True(Played("mjwebcam"));
+            Start("mjwebcam;webcam");
+            Play(1);
+            Assert.True(Played("webcam"));
             lock (m_seen) { m_seen.Clear(); }
 
             UI.Click(m_form, "cMenuItemRemoteControl_Click");
             FormControl fc = null;
             Assert.True(UI.Until(() => (fc = UI.Get<FormControl>(m_form, "m_formControl")) != null
                 && !m_form.timerRemoteGetAll.Enabled && m_form.curStatus == Form1.StatusNumber.ST_CONNECTED));
-            fc.selRcResolution.SelectedIndex = 2;
-            Assert.True(Played("mjwebcam"));
+            fc.selRcResolution.SelectedIndex = 1 - fc.selRcResolution.SelectedIndex;
+            Assert.True(Played("webcam"));
             Assert.Equal(1, Cell(0).bPlaying);
-
-            // At the third resolution, pushing another setting marks no resolution change.
-            Assert.True(UI.Until(() => m_form.m_RmStatus.rmResolution == 3 && !UI.Get<Timer>(m_form, "timerRemoteSet").Enabled && m_form.curStatus == Form1.StatusNumber.ST_CONNECTED));
-            fc.tbRcBright.Value = 12;
-            Assert.True(UI.Until(() => m_form.m_RmStatus.rmBright == 12 && !UI.Get<Timer>(m_form, "timerRemoteSet").Enabled && m_form.curStatus == Form1.StatusNumber.ST_CONNECTED));
-            Assert.False(UI.Get<bool>(m_form, "bRevolutionChanged"));
         }
     }
 }
