@@ -11,7 +11,7 @@ using Xunit;
 namespace _350Client.Tests
 {
     /// <summary>
-    /// Jobs 3 and 7-11: the remote-control window against the camera stand-in, and the search.
+    /// The remote-control window against the camera stand-in, and the search.
     /// </summary>
     public class CameraTests
     {

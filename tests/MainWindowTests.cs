@@ -8,7 +8,7 @@ using Xunit;
 namespace _350Client.Tests
 {
     /// <summary>
-    /// The main window's own jobs: the camera list in the registry, the video cells, the language
+    /// The main window: the camera list in the registry, the video cells, the language
     /// switch, the version box and the change log.
     /// </summary>
     public class MainWindowTests : IDisposable

@@ -12,7 +12,7 @@ using Xunit;
 namespace _350Client.Tests
 {
     /// <summary>
-    /// Live view over P2P (job 5) and the sessions' end on exit (job 21), against the camera
+    /// Live view over P2P and the sessions' end on exit, against the camera
     /// stand-in's device side reached through the IOTC/AV library stand-in.
     /// </summary>
     public class P2PTests

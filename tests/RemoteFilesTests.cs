@@ -11,7 +11,7 @@ using Xunit;
 namespace _350Client.Tests
 {
     /// <summary>
-    /// The remote-files window (jobs 13 to 18) against the camera stand-in with an SD-card folder:
+    /// The remote-files window against the camera stand-in with an SD-card folder:
     /// right-click a camera, Remote files, then the window's own menu and buttons.
     /// </summary>
     public class RemoteFilesTests : IDisposable
