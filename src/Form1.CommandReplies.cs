@@ -896,14 +896,14 @@ namespace _350Client
                                     {
                                         // The slider is inverted relative to the camera's value.
                                         // For example, with Maximum 10, a sensitivity of 3 sets
-                                        // the slider to 7, and rmDetectSensity reads it back as 3.
+                                        // the slider to 7, and rmDetectSensitivity reads it back as 3.
                                         m_formControl.tbRcMotion.Value = m_formControl.tbRcMotion.Maximum - rm_sensity;
                                     }
                                     else
                                     {
                                         m_formControl.tbRcMotion.Value = m_formControl.tbRcMotion.Maximum / 2;
                                     }
-                                    m_RmStatus.rmDetectSensity = m_formControl.tbRcMotion.Maximum - m_formControl.tbRcMotion.Value;
+                                    m_RmStatus.rmDetectSensitivity = m_formControl.tbRcMotion.Maximum - m_formControl.tbRcMotion.Value;
                                 }
                                 break;
 #endregion      
@@ -977,9 +977,9 @@ namespace _350Client
                                     m_RmStatus.rmResolution = totalBytes[5];
                                     // A resolution change is applied by restarting VLC exactly
                                     // once, when the reply confirms it.
-                                    if (bRevolutionChanged)
+                                    if (bResolutionChanged)
                                     {
-                                        bRevolutionChanged = false;
+                                        bResolutionChanged = false;
                                         RestartVLC();
                                     }
                                 }
@@ -1183,10 +1183,10 @@ namespace _350Client
                                     m_formControl.cbRcMD.Checked = m_RmStatus.rmDetectMode;
                                     break;
                                 case StatusNumber.ST_DETECTMODESEN:
-                                    if (m_RmStatus.rmDetectSensity >= m_formControl.tbRcMotion.Minimum &&
-                                        m_RmStatus.rmDetectSensity <= m_formControl.tbRcMotion.Maximum)
+                                    if (m_RmStatus.rmDetectSensitivity >= m_formControl.tbRcMotion.Minimum &&
+                                        m_RmStatus.rmDetectSensitivity <= m_formControl.tbRcMotion.Maximum)
                                     {
-                                        m_formControl.tbRcMotion.Value = m_formControl.tbRcMotion.Maximum - m_RmStatus.rmDetectSensity;
+                                        m_formControl.tbRcMotion.Value = m_formControl.tbRcMotion.Maximum - m_RmStatus.rmDetectSensitivity;
                                     }
                                     else
                                     {
@@ -1355,16 +1355,16 @@ namespace _350Client
                             // when the camera reports m_supportControlRoot == 8.
                             if (m_connectNetCamera != null && m_connectNetCamera.m_supportControlRoot == 8)
                             {
-                                byte[] querryRootBytes = new byte[4];
-                                querryRootBytes[0] = cmdType_vendor;
-                                querryRootBytes[1] = 0x07;
-                                querryRootBytes[2] = 0;
-                                querryRootBytes[3] = 0;
+                                byte[] queryRootBytes = new byte[4];
+                                queryRootBytes[0] = cmdType_vendor;
+                                queryRootBytes[1] = 0x07;
+                                queryRootBytes[2] = 0;
+                                queryRootBytes[3] = 0;
                                 lock (this)
                                 {
                                     try
                                     {
-                                        tcp_stream.Write(querryRootBytes, 0, querryRootBytes.Length);
+                                        tcp_stream.Write(queryRootBytes, 0, queryRootBytes.Length);
                                     }
                                     catch (ArgumentNullException ex)
                                     {
@@ -1402,16 +1402,16 @@ namespace _350Client
 
                             if (m_connectNetCamera != null && m_connectNetCamera.m_supportControlRoot == 8)
                             {
-                                byte[] querryRootBytes = new byte[4];
-                                querryRootBytes[0] = cmdType_vendor;
-                                querryRootBytes[1] = 0x07;
-                                querryRootBytes[2] = 0;
-                                querryRootBytes[3] = 0;
+                                byte[] queryRootBytes = new byte[4];
+                                queryRootBytes[0] = cmdType_vendor;
+                                queryRootBytes[1] = 0x07;
+                                queryRootBytes[2] = 0;
+                                queryRootBytes[3] = 0;
                                 lock (this)
                                 {
                                     try
                                     {
-                                        tcp_stream.Write(querryRootBytes, 0, querryRootBytes.Length);
+                                        tcp_stream.Write(queryRootBytes, 0, queryRootBytes.Length);
                                     }
                                     catch (ArgumentNullException ex)
                                     {

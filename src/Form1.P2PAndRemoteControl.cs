@@ -314,7 +314,7 @@ namespace _350Client
                         // frames over 20 s gives 15 fps.
                         TimeSpan t3 = new TimeSpan(this.t2.Subtract(tc.t1).Ticks);
                         double num = ((double)tc.frmNo) / t3.TotalSeconds;
-                        if (g_sCmdLineParemeter == "/debug")
+                        if (g_sCmdLineParameter == "/debug")
                         {
                             this.txtStatus1.Text = "Panel:"+tc.PanelIndex.ToString() +",fps = " + num;
                         }
@@ -1021,8 +1021,8 @@ namespace _350Client
             if (m_formControl.tbRcMotion.Capture == false)
             {
                 // The slider is inverted relative to the stored sensitivity. Example: Maximum 10
-                // and Value 3 correspond to rmDetectSensity 7.
-                if (m_RmStatus.rmDetectSensity != m_formControl.tbRcMotion.Maximum - m_formControl.tbRcMotion.Value)
+                // and Value 3 correspond to rmDetectSensitivity 7.
+                if (m_RmStatus.rmDetectSensitivity != m_formControl.tbRcMotion.Maximum - m_formControl.tbRcMotion.Value)
                 {
                     return true;
                 }

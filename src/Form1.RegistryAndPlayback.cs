@@ -280,9 +280,9 @@ public partial class Form1 : System.Windows.Forms.Form
             }
             else if (CheckThumbType() == "yuv")
             {
-                // The conversion runs only when at least width*height*bytesPrePixel bytes arrived.
+                // The conversion runs only when at least width*height*bytesPerPixel bytes arrived.
                 // Otherwise the list item keeps the default picture.
-                int comsize = thumbWidth * thumbHeight * bytesPrePixel;
+                int comsize = thumbWidth * thumbHeight * bytesPerPixel;
                 if (g_ThumbOffset >= comsize)
                 {
                     Bitmap image = new Bitmap(thumbWidth, thumbHeight);
@@ -784,7 +784,7 @@ public partial class Form1 : System.Windows.Forms.Form
                                 // threads later read the panel state from there.
                                 vlc_panel_s[selPanelDisplay.SelectedIndex].Tag = player;
                                 string rtspurl = "rtsp://" + nc.m_Address + ":" + nc.m_RtspPort + "/" + media_type;
-                                if (g_sCmdLineParemeter == "/debug")
+                                if (g_sCmdLineParameter == "/debug")
                                     txtStatus1.Text = rtspurl;
                             }
                             else
@@ -808,7 +808,7 @@ public partial class Form1 : System.Windows.Forms.Form
                                 vlcPlayer.PlayURL(rtspurl, selBufferLen.SelectedIndex);
                                 vlcPlayer.SetVolume(200);
                                 vlc_panel_s[selPanelDisplay.SelectedIndex].Tag = player;
-                                if (g_sCmdLineParemeter == "/debug")
+                                if (g_sCmdLineParameter == "/debug")
                                     txtStatus1.Text = rtspurl;
                             }
                             vlc_label_s[selPanelDisplay.SelectedIndex].Text = nc.m_Address + "_" + encode_type + "_" + net_type;

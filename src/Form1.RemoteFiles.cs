@@ -443,7 +443,7 @@ namespace _350Client
             }
         }
 
-        public void FuncForm_btnProtect_Click(System.Object sender, System.EventArgs e)
+        public void FileForm_btnProtect_Click(System.Object sender, System.EventArgs e)
         {
             btnProtect_Click(sender, e);
         }

@@ -119,7 +119,7 @@ namespace _350Client
                             // The sensitivity sent is the slider reversed, Maximum - Value. With
                             // Maximum 10 and Value 3 the camera receives 7. The comparison uses
                             // the same reversal so that a value read back matches the slider.
-                            if (this.m_RmStatus.rmDetectSensity != (this.m_formControl.tbRcMotion.Maximum - this.m_formControl.tbRcMotion.Value))
+                            if (this.m_RmStatus.rmDetectSensitivity != (this.m_formControl.tbRcMotion.Maximum - this.m_formControl.tbRcMotion.Value))
                             {
                                 buffer[4] = (byte)(this.m_formControl.tbRcMotion.Maximum - this.m_formControl.tbRcMotion.Value);
                             }
@@ -196,7 +196,7 @@ namespace _350Client
                                 }
                                 // Marks that a resolution change was sent, so later code can react
                                 // to it after the reply.
-                                this.bRevolutionChanged = true;
+                                this.bResolutionChanged = true;
                             }
                             break;
 
@@ -574,7 +574,7 @@ namespace _350Client
                         bytes[5] = 0x57;
                         bytes[6] = 0;
                         bytes[7] = 1;
-                        bytes[8] = (byte)this.m_RmStatus.rmDetectSensity;
+                        bytes[8] = (byte)this.m_RmStatus.rmDetectSensitivity;
                         try
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
@@ -957,7 +957,7 @@ namespace _350Client
         {
             // Only the "/debug" command-line argument opens the change log. Otherwise only the
             // version is shown.
-            if (g_sCmdLineParemeter == "/debug")
+            if (g_sCmdLineParameter == "/debug")
             {
                 FormChangeLog log = new FormChangeLog();
                 log.ShowDialog();

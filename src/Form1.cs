@@ -98,7 +98,7 @@ namespace _350Client
         private byte[] thumbBytes = new byte[0x20000];
         private int thumbWidth = 160;
         private int thumbHeight = 120;
-        private int bytesPrePixel = 2;
+        private int bytesPerPixel = 2;
 
         private System.Net.IPAddress ip = null;
         private System.Net.IPEndPoint ipe = null;
@@ -167,7 +167,7 @@ namespace _350Client
         private int g_curDownMethod = 1;
         private string g_curDownFilePath = "";
 
-        private bool bRevolutionChanged = false;
+        private bool bResolutionChanged = false;
 
 
         private IOTC.st_FRAMEINFO frameInfo = new IOTC.st_FRAMEINFO();
@@ -326,7 +326,7 @@ namespace _350Client
         public const int AUDIO_BUF_SIZE = 2048;
         private const int BUF_DELAY = 1000;
 
-        private string g_sCmdLineParemeter = null;
+        private string g_sCmdLineParameter = null;
 
         private string sVersion = "WebCam Client " + Application.ProductVersion;
 
@@ -384,7 +384,7 @@ namespace _350Client
 
         public Form1(string sParameter)
         {
-            g_sCmdLineParemeter = sParameter;
+            g_sCmdLineParameter = sParameter;
 
             g_resource = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
             InitializeComponent();
@@ -802,7 +802,7 @@ namespace _350Client
 
         public void DebugPrint(String sDebug)
         {
-            if (g_sCmdLineParemeter != null && g_sCmdLineParemeter.CompareTo(@"/debug") == 0)
+            if (g_sCmdLineParameter != null && g_sCmdLineParameter.CompareTo(@"/debug") == 0)
             {
                 Trace.WriteLine(sDebug);
             }

@@ -87,7 +87,7 @@ namespace _350Client
 
         private void btnProtect_Click(object sender, EventArgs e)
         {
-            m_mainForm.FuncForm_btnProtect_Click(sender, e);
+            m_mainForm.FileForm_btnProtect_Click(sender, e);
         }
 
         private void btnDelete_Click(object sender, EventArgs e)

@@ -51,7 +51,7 @@ namespace _350Client
         public DateTime rmDate = DateTime.Now;
         public int rmRecTime = 30;
         public Boolean rmDetectMode = false;
-        public int rmDetectSensity = 5;
+        public int rmDetectSensitivity = 5;
         public Boolean rmDetectIR = false;
         public int rmSnapInterval = 3;
         public int rmResolution = 1;
