@@ -310,7 +310,7 @@ namespace _350Client
                 }
                 else if (curStatus == StatusNumber.ST_DOWNLOAD_FILE)
                 {
-                    bool exitLoop = false;
+                    bool replyFailed = false;
                     int dataLen = 0;
                     if (String.Compare(g_res, "downblockok") == 0)
                     {
@@ -325,14 +325,14 @@ namespace _350Client
                             g_DownRetryCount++;
                             if (g_DownRetryCount < 10)
                             {
-                                exitLoop = false;
+                                replyFailed = false;
                                 curStatus = StatusNumber.ST_CONNECTED;
                                 DownWork_Thread();
                                 return;
                             }
                             else
                             {
-                                exitLoop = true;
+                                replyFailed = true;
                             }
                         }
                         else
@@ -343,17 +343,17 @@ namespace _350Client
                             int protocolType = totalBytes[4] * 256 + totalBytes[5];
                             if (protocolType != 0x0c)
                             {
-                                exitLoop = true;
+                                replyFailed = true;
                             }
 
                         }
                     }
                     else
                     {
-                        exitLoop = true;
+                        replyFailed = true;
                     }
 
-                    if (!exitLoop)
+                    if (!replyFailed)
                     {
                         // Each block holds up to three records. The first record's data length is
                         // big-endian in bytes 22-23 and its data starts at byte 24. Later records
@@ -456,16 +456,16 @@ namespace _350Client
                         // stops at 10.
                         if (g_DownRetryCount > 10)
                         {
-                            g_DownShutup = 1;
+                            g_DownStopCurrent = 1;
                         }
 
                     }
                     else
                     {
-                        g_DownShutup = 1;
+                        g_DownStopCurrent = 1;
                     }
                     // State goes back to ST_CONNECTED before DownWork_Thread runs, on success and
-                    // on failure alike. DownWork_Thread sees g_DownShutup = 1 when the download
+                    // on failure alike. DownWork_Thread sees g_DownStopCurrent = 1 when the download
                     // must end.
                     curStatus = StatusNumber.ST_CONNECTED;
                     DownWork_Thread();
@@ -474,7 +474,7 @@ namespace _350Client
                 }
                 else if (curStatus == StatusNumber.ST_DOWNLOAD_THUMB)
                 {
-                    bool exitLoop = false;
+                    bool replyFailed = false;
 
                     if (String.Compare(g_res, "downblockok") == 0)
                     {
@@ -482,7 +482,7 @@ namespace _350Client
                         // passes straight back to DownThumb_Thread.
                         if ((totalBytes[2] == 0 && totalBytes[3] == 0))
                         {//no data or file has been download
-                            exitLoop = false;
+                            replyFailed = false;
                             curStatus = StatusNumber.ST_CONNECTED;
                             DownThumb_Thread();
                             return;
@@ -492,16 +492,16 @@ namespace _350Client
                             int protocolType = totalBytes[4] * 256 + totalBytes[5];
                             if (protocolType != 0x0c)
                             {
-                                exitLoop = true;
+                                replyFailed = true;
                             }
                         }
                     }
                     else
                     {
-                        exitLoop = true;
+                        replyFailed = true;
                     }
 
-                    if (!exitLoop)
+                    if (!replyFailed)
                     {
                         int fileInfoLen = (int)totalBytes[22];
                         fileInfoLen <<= 8;
@@ -1510,7 +1510,7 @@ namespace _350Client
                         // The index advances whatever the result, so one failed file does not stop
                         // the remaining selected files.
                         g_curOperateIndex++;
-                        if (g_curOperateIndex < g_selFileIndexs.Count)
+                        if (g_curOperateIndex < g_selFileItems.Count)
                         {
                             Protect_Thread();
                             return;
@@ -1534,7 +1534,7 @@ namespace _350Client
 
                         // Delete advances the same way: each selected file is tried once.
                         g_curOperateIndex++;
-                        if (g_curOperateIndex < g_selFileIndexs.Count)
+                        if (g_curOperateIndex < g_selFileItems.Count)
                         {
                             Delete_Thread();
                             return;

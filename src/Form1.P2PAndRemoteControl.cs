@@ -434,7 +434,7 @@ namespace _350Client
             // directly.
             if (g_DownRunning == 1)
             {
-                g_DownShutup = 1;
+                g_DownStopCurrent = 1;
             }
         }
 
@@ -447,7 +447,7 @@ namespace _350Client
         {
             if (g_DownRunning == 1)
             {
-                g_DownShutup = 1;
+                g_DownStopCurrent = 1;
                 g_DownStopAll = 1;
             }
         }

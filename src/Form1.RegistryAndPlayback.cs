@@ -240,7 +240,7 @@ public partial class Form1 : System.Windows.Forms.Form
     }
     /// <summary>
     /// This converts one YUV sample to three bytes, with U and V centred on 128. rgbs[0] receives
-    /// the B value, rgbs[1] G and rgbs[2] R. For example, Y=200, U=228 (so U'=100) gives R = 200 +
+    /// the R value, rgbs[1] G and rgbs[2] B. For example, Y=200, U=228 (so U'=100) gives B = 200 +
     /// 177.2 = 377, which is clamped to 255.
     /// </summary>
     private void ConvertYUVtoRGB(byte[] yuvs, byte[] rgbs)
@@ -249,15 +249,15 @@ public partial class Form1 : System.Windows.Forms.Form
         double U = yuvs[1] - 128.0;
         double V = yuvs[2] - 128.0;
 
-        double B = 1.0 * Y - 0.00093 * U + 1.4017 * V;
+        double R = 1.0 * Y - 0.00093 * U + 1.4017 * V;
         double G = 1.0 * Y - 0.3437 * U - 0.7142 * V;
-        double R = 1.0 * Y + 1.77216 * U + 0.001 * V;
+        double B = 1.0 * Y + 1.77216 * U + 0.001 * V;
 
         // Each result is clamped to 0..255 before the cast, because casting an out-of-range double
         // straight to byte does not saturate.
-        rgbs[0] = (byte)Math.Min(255, Math.Max(0, B));
+        rgbs[0] = (byte)Math.Min(255, Math.Max(0, R));
         rgbs[1] = (byte)Math.Min(255, Math.Max(0, G));
-        rgbs[2] = (byte)Math.Min(255, Math.Max(0, R));
+        rgbs[2] = (byte)Math.Min(255, Math.Max(0, B));
 
     }
     /// <summary>
@@ -364,7 +364,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
             string fname = m_formFile.listView1.Items[g_curThumbDownloading].Text;
             string[] fnames = fname.Split('.');
-            byte cmdType = 0xA5;
+            byte nOP = 0xA5;
             string fnameTN = "";
             if (fnames.Length == 2)
             {
@@ -375,7 +375,7 @@ public partial class Form1 : System.Windows.Forms.Form
             // The payload is laid out as a 2-byte big-endian name length, then the ASCII name,
             // then a 4-byte big-endian offset, so pktLen = name length + 6. With a 32-byte buffer
             // the name can be at most 26 characters.
-            byte[] thmnails = new byte[32];
+            byte[] request = new byte[32];
             int pktLen = 0;
             byte[] fname_b = Encoding.ASCII.GetBytes(fnameTN);
             pktLen = fnameTN.Length + 6;
@@ -388,11 +388,11 @@ public partial class Form1 : System.Windows.Forms.Form
 
             // The header is the command byte, a second byte, and the payload length high byte then
             // low byte. For example, pktLen 9 gives 0x00 0x09.
-            byte[] cmdHeader = new byte[] { 0, cmdType, pktLenH, pktLenL };
+            byte[] cmdHeader = new byte[] { 0, nOP, pktLenH, pktLenL };
             cmdHeader[0] = cmdType_file;
-            thmnails[0] = fnameLenH;
-            thmnails[1] = fnameLenL;
-            fname_b.CopyTo(thmnails, 2);
+            request[0] = fnameLenH;
+            request[1] = fnameLenL;
+            fname_b.CopyTo(request, 2);
 
             // The offset is written backwards from the last payload byte, most significant byte
             // first. For a 3-character name and offset 0x01020304, bytes 5..8 are 01 02 03 04.
@@ -400,7 +400,7 @@ public partial class Form1 : System.Windows.Forms.Form
             int offset = (int)g_ThumbOffset;
             for (int j = 0; j < 4; j++)
             {
-                thmnails[i--] = (byte)(offset & 0xff);
+                request[i--] = (byte)(offset & 0xff);
                 offset >>= 8;
             }
 
@@ -411,8 +411,8 @@ public partial class Form1 : System.Windows.Forms.Form
                 try
                 {
                     tcp_stream.Write(cmdHeader, 0, cmdHeader.Length);
-                    tcp_stream.Write(thmnails, 0, pktLen);
-                    DebugBuffer("send dwfile 1 : ", thmnails, pktLen);
+                    tcp_stream.Write(request, 0, pktLen);
+                    DebugBuffer("send dwfile 1 : ", request, pktLen);
                 }
                 catch (Exception e)
                 {
@@ -450,14 +450,14 @@ public partial class Form1 : System.Windows.Forms.Form
             File.Delete(filePath);
             File.Move(g_curDownFilePath, filePath);
             curStatus = StatusNumber.ST_CONNECTED;
-            // Moving to the next index selects the next file in g_selFileIndexs for the following
+            // Moving to the next index selects the next file in g_selFileItems for the following
             // download, whether this one succeeded or was stopped.
             g_curOperateIndex++;
             g_DownRunning = 0;
             return;
         }
         //stop by client
-        if (g_DownShutup == 1 && !backgroundWorker1.IsBusy)
+        if (g_DownStopCurrent == 1 && !backgroundWorker1.IsBusy)
         {
             g_curDownFileHandle.Close(); //close file now!
             g_curDownFileHandle = null;
@@ -482,42 +482,42 @@ public partial class Form1 : System.Windows.Forms.Form
                     ErrorMessage(10); //camera system busy, retry later
 
                 // A failed lock stops both this download and the rest of the queue.
-                g_DownShutup = 1;
+                g_DownStopCurrent = 1;
                 g_DownStopAll = 1;
                 return;
             }
 
-            string fname = ((ListViewItem)g_selFileIndexs[g_curOperateIndex]).Text;
+            string fname = ((ListViewItem)g_selFileItems[g_curOperateIndex]).Text;
             string[] fnames = fname.Split('.');
-            byte cmdType = 0xA5;
-            string fnameTN = "";
+            byte nOP = 0xA5;
+            string filename = "";
             if (fnames.Length == 2)
             {
                 // For downloads the dot is dropped and the extension is appended straight to the
                 // base name, unlike the "THN" suffix used for thumbnails.
-                fnameTN = fnames[0] + fnames[1]; //name.264
+                filename = fnames[0] + fnames[1]; //name.264
             }
-            byte[] thmnails = new byte[32];
+            byte[] request = new byte[32];
             int pktLen = 0;
-            byte[] fname_b = Encoding.ASCII.GetBytes(fnameTN);
-            pktLen = fnameTN.Length + 6;
+            byte[] fname_b = Encoding.ASCII.GetBytes(filename);
+            pktLen = filename.Length + 6;
 
             byte pktLenL = (byte)(pktLen & 0xff);
             byte pktLenH = (byte)((pktLen & 0xff00) >> 8);
-            byte fnameLenL = (byte)(fnameTN.Length & 0xff);
-            byte fnameLenH = (byte)((fnameTN.Length & 0xff00) >> 8);
+            byte fnameLenL = (byte)(filename.Length & 0xff);
+            byte fnameLenH = (byte)((filename.Length & 0xff00) >> 8);
 
-            byte[] cmdHeader = new byte[] { 0, cmdType, pktLenH, pktLenL };
+            byte[] cmdHeader = new byte[] { 0, nOP, pktLenH, pktLenL };
             cmdHeader[0] = cmdType_file;
-            thmnails[0] = fnameLenH;
-            thmnails[1] = fnameLenL;
-            fname_b.CopyTo(thmnails, 2);
+            request[0] = fnameLenH;
+            request[1] = fnameLenL;
+            fname_b.CopyTo(request, 2);
 
-            int i = fnameTN.Length + 5;
+            int i = filename.Length + 5;
             int offset = g_curDownFileOffset;
             for (int j = 0; j < 4; j++)
             {
-                thmnails[i--] = (byte)(offset & 0xff);
+                request[i--] = (byte)(offset & 0xff);
                 offset >>= 8;
             }
 
@@ -529,7 +529,7 @@ public partial class Form1 : System.Windows.Forms.Form
                     // buffer.
                     byte[] lcmd = new byte[cmdHeader.Length + pktLen];
                     Array.Copy(cmdHeader, lcmd, cmdHeader.Length);
-                    Array.Copy(thmnails, 0, lcmd, cmdHeader.Length, pktLen);
+                    Array.Copy(request, 0, lcmd, cmdHeader.Length, pktLen);
 
                     tcp_stream.Write(lcmd, 0, cmdHeader.Length + pktLen);
                     DebugBuffer("send dwfile 2 : ", lcmd, cmdHeader.Length + pktLen);
@@ -563,11 +563,11 @@ public partial class Form1 : System.Windows.Forms.Form
         if (CheckListViewSel() > 1)
         { ErrorMessage(5); return; }
 
-        ListViewItem lvi = (ListViewItem)g_selFileIndexs[0];
+        ListViewItem lvi = (ListViewItem)g_selFileItems[0];
         MyTag tag = (MyTag)lvi.Tag;
-        string g_curFilePath = GetDownFileLocalPath(tag.sTag, ((ListViewItem)g_selFileIndexs[0]).Text);
+        string curFilePath = GetDownFileLocalPath(tag.sTag, ((ListViewItem)g_selFileItems[0]).Text);
         int fileLencmp = 0; //0: not perfect 1 .tmp bigger 2 perfect file without .tmp
-        if (g_curFilePath != "")
+        if (curFilePath != "")
         {
             // The expected file length is the text in the tag after FileLengthInfoOffset. If that
             // text does not parse as an integer, the checks are skipped and error 4 is shown.
@@ -575,7 +575,7 @@ public partial class Form1 : System.Windows.Forms.Form
             int length = 0;
             if (Int32.TryParse(length_info, out length))
             {
-                FileInfo fileInfo = new FileInfo(g_curFilePath);
+                FileInfo fileInfo = new FileInfo(curFilePath);
                 if (fileInfo.Exists)
                 {
                     if ((int)fileInfo.Length > 0 && length > (int)fileInfo.Length)
@@ -583,7 +583,7 @@ public partial class Form1 : System.Windows.Forms.Form
                 }
                 else
                 {
-                    string fp = g_curFilePath.Substring(0, g_curFilePath.Length - 4); //remove .tmp
+                    string fp = curFilePath.Substring(0, curFilePath.Length - 4); //remove .tmp
                     FileInfo fileInfoP = new FileInfo(fp);
                     if (fileInfoP.Exists)
                     {

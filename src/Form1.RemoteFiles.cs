@@ -13,16 +13,16 @@ namespace _350Client
 { 
     public partial class Form1 : Form
     {        
-       //公共函数_检查列表视图的所选项目,并把相应值赋给 g_selFileIndexs;
+       //公共函数_检查列表视图的所选项目,并把相应值赋给 g_selFileItems;
         private int CheckListViewSel()
         {
-            // The selection is copied into g_selFileIndexs because later operations walk it by
+            // The selection is copied into g_selFileItems because later operations walk it by
             // g_curOperateIndex. The return value is the number of selected items, so 0 means
             // nothing is selected.
-            g_selFileIndexs.Clear();
+            g_selFileItems.Clear();
             for (int i = 0; i < m_formFile.listView1.SelectedItems.Count; i++)
             {
-                g_selFileIndexs.Add(m_formFile.listView1.SelectedItems[i]);
+                g_selFileItems.Add(m_formFile.listView1.SelectedItems[i]);
             }
             return m_formFile.listView1.SelectedItems.Count;
         }
@@ -375,7 +375,7 @@ namespace _350Client
         private void Protect_Thread()
         {
 
-            if (g_selFileIndexs[g_curOperateIndex] != null)
+            if (g_selFileItems[g_curOperateIndex] != null)
             {
                 if (Lock8051FileSystem() < 0)
                 {
@@ -390,10 +390,10 @@ namespace _350Client
                     }
                     return;
                 }
-                string sS = ((ListViewItem)g_selFileIndexs[g_curOperateIndex]).Text;
+                string sS = ((ListViewItem)g_selFileItems[g_curOperateIndex]).Text;
                 string filename = "";
                 string[] names = sS.Split('.');
-                string readWrite = ((ListViewItem)g_selFileIndexs[g_curOperateIndex]).SubItems[3].Text;
+                string readWrite = ((ListViewItem)g_selFileItems[g_curOperateIndex]).SubItems[3].Text;
                 // An item marked "R" gets opcode 0xA4 and any other gets 0xA3, so one button
                 // toggles the flag either way.
                 byte nOP=0xA3;
@@ -503,7 +503,7 @@ namespace _350Client
 
         private void Delete_Thread()
         {
-            if (g_selFileIndexs[g_curOperateIndex] != null)
+            if (g_selFileItems[g_curOperateIndex] != null)
             {
                 if (Lock8051FileSystem() < 0)
                 {
@@ -519,7 +519,7 @@ namespace _350Client
                     return;
                 }
 
-                string sS = ((ListViewItem)g_selFileIndexs[g_curOperateIndex]).Text;
+                string sS = ((ListViewItem)g_selFileItems[g_curOperateIndex]).Text;
                 string filename = "";
                 string[] names = sS.Split('.');
                 byte nOP = 0xA2;
@@ -600,9 +600,9 @@ namespace _350Client
                         return;
                     }
                     // Deleting is refused if any selected file is marked "R".
-                    for (int i = 0; i < g_selFileIndexs.Count; i++)                    
+                    for (int i = 0; i < g_selFileItems.Count; i++)                    
                     {
-                        if (((ListViewItem)g_selFileIndexs[i]).SubItems[3].Text == "R")
+                        if (((ListViewItem)g_selFileItems[i]).SubItems[3].Text == "R")
                         {
                             ErrorMessage(3);
                             if (g_OperationBuf == 3)
@@ -653,7 +653,7 @@ namespace _350Client
             // one transfer and one worker run at a time.
             if (g_DownRunning == 0 && !backgroundWorker1.IsBusy)
             {
-                if (g_curOperateIndex < g_selFileIndexs.Count&&g_DownStopAll==0)
+                if (g_curOperateIndex < g_selFileItems.Count&&g_DownStopAll==0)
                 {
                     g_curDownFilePath = "";
 
@@ -668,17 +668,17 @@ namespace _350Client
                     }
                     g_DownRunning = 1;
 
-                    ListViewItem curFileView=(ListViewItem)g_selFileIndexs[g_curOperateIndex];
+                    ListViewItem curFileView=(ListViewItem)g_selFileItems[g_curOperateIndex];
                     MyTag tag = (MyTag)curFileView.Tag;
 
-                    GetDownFileInfo(tag.sTag, ((ListViewItem)g_selFileIndexs[g_curOperateIndex]).SubItems[0].Text);
+                    GetDownFileInfo(tag.sTag, ((ListViewItem)g_selFileItems[g_curOperateIndex]).SubItems[0].Text);
 
                     //交给工作进程下载
                     if (g_curDownFilePath != "")
                     {
                         //文件没找到
                         //文件已经存在并确认重新开始
-                        g_DownShutup = 0;
+                        g_DownStopCurrent = 0;
                         if (!Directory.Exists(Path.GetDirectoryName(g_curDownFilePath)))
                         {
                             Directory.CreateDirectory(Path.GetDirectoryName(g_curDownFilePath));
@@ -830,7 +830,7 @@ namespace _350Client
             {
                 timerDownload.Enabled = false;
                 g_DownRunning = 0;
-                g_DownShutup = 1;
+                g_DownStopCurrent = 1;
                 if (g_OperationBuf == 4)
                 {
                     g_OperationBuf = 0;
@@ -932,10 +932,10 @@ namespace _350Client
                 {
                     return "";
                 }
-                string sFile =  cmSubQuavivel.GetValue(regDownPath, "").ToString();
-                if (sFile != "")
+                string sDir =  cmSubQuavivel.GetValue(regDownPath, "").ToString();
+                if (sDir != "")
                 {
-                    return sFile;
+                    return sDir;
                 }
                 else
                 {
@@ -970,12 +970,12 @@ namespace _350Client
                     return "";
                 }
 
-                string sFile = cmSubQuavivel.GetValue(sFileID, "").ToString();
-                if (sFile != "")
+                string sDir = cmSubQuavivel.GetValue(sFileID, "").ToString();
+                if (sDir != "")
                 {
                     // The local path is the remembered folder plus the file name with ".tmp"
                     // added.
-                    return sFile + "\\" + Path.GetFileName(FileName) + ".tmp";
+                    return sDir + "\\" + Path.GetFileName(FileName) + ".tmp";
                 }
                 else
                 {
@@ -1013,7 +1013,7 @@ namespace _350Client
                 }
                 // The value named by the file ID is the folder this file was last downloaded into.
                 // It is what allows a resume to find the same .tmp.
-                string sFile = cmSubQuavivel.GetValue(sFileID, "").ToString();
+                string sDir = cmSubQuavivel.GetValue(sFileID, "").ToString();
 
                 // The expected file size is the text after FileLengthInfoOffset in the file ID. If
                 // that does not parse as an Int32, g_curDownFilePath stays empty and the file is
@@ -1022,12 +1022,12 @@ namespace _350Client
 
                 if (Int32.TryParse(sLen, out g_curDownFileLength))
                 {
-                    bool bResume = false;
-                    if (sFile != "")
+                    bool bRestart = false;
+                    if (sDir != "")
                     {
-                        if (Directory.Exists(sFile))
+                        if (Directory.Exists(sDir))
                         {
-                            FileInfo fitmp = new FileInfo(sFile + "\\" + FileName+ ".tmp");
+                            FileInfo fitmp = new FileInfo(sDir + "\\" + FileName+ ".tmp");
                             if (fitmp.Exists)
                             {
                                 // Method 1 resumes from the current length of the .tmp file. Any
@@ -1040,10 +1040,10 @@ namespace _350Client
                                 else
                                 {
                                     File.Delete(fitmp.FullName);
-                                    bResume = true;
+                                    bRestart = true;
                                 }
                             }
-                            FileInfo fi = new FileInfo(sFile + "\\" + FileName);
+                            FileInfo fi = new FileInfo(sDir + "\\" + FileName);
                             if (fi.Exists)
                             {
                                 // A finished file of the expected size is replaced only if the
@@ -1055,7 +1055,7 @@ namespace _350Client
                                     if (result == DialogResult.Yes)
                                     {
                                         File.Delete(fi.FullName);
-                                        bResume = true;
+                                        bRestart = true;
                                     }
                                     else
                                     {
@@ -1070,21 +1070,21 @@ namespace _350Client
                                     g_curDownFileOffset = 0;
                                 }
                             }
-                            g_curDownFilePath = sFile + "\\" + FileName+".tmp";
+                            g_curDownFilePath = sDir + "\\" + FileName+".tmp";
                         }
                         else
                         {
                             // If the remembered folder no longer exists, or nothing was
                             // remembered, the download starts fresh in the current folder.
-                            bResume = true;
+                            bRestart = true;
                         }
 
                     }
                     else
                     {
-                        bResume = true;
+                        bRestart = true;
                     }
-                    if (bResume)
+                    if (bRestart)
                     {
                         // The folder is stored under the file ID so that a later download of the
                         // same file can resume from it.

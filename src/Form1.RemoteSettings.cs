@@ -848,8 +848,8 @@ namespace _350Client
                 string fileName = null;
                 this.recorder.SetFileName(fileName = "test1.wav");
                 this.recorder.RecStart();
-                // onlyOneSound counts the sound packets sent since this start.
-                this.onlyOneSound = 0;
+                // soundPacketsSent counts the sound packets sent since this start.
+                this.soundPacketsSent = 0;
                 this.m_formControl.recording = true;
                 this.m_formControl.btnSound.Text = Resources.btnSoundText2;
             }
@@ -876,7 +876,7 @@ namespace _350Client
                     this.tcp_stream.Write(array, 0, 4);
                     this.tcp_stream.Write(buff, 0, bufSize);
                     this.DebugPrint("Sound send:" + bufSize.ToString());
-                    this.onlyOneSound++;
+                    this.soundPacketsSent++;
                 }
                 catch (Exception exception)
                 {

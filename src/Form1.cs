@@ -69,7 +69,7 @@ namespace _350Client
         private int g_curDownFileOffset = 0;
         private int g_curDownFileLength = 0;
 
-        private int g_DownShutup = 0;
+        private int g_DownStopCurrent = 0;
         
         public int g_DownRunning = 0;
 
@@ -136,7 +136,7 @@ namespace _350Client
 
         private byte[] totalBytes = new byte[1024 * 65]; //1024*64 + 1024
 
-        private System.Collections.ArrayList g_selFileIndexs = new System.Collections.ArrayList();
+        private System.Collections.ArrayList g_selFileItems = new System.Collections.ArrayList();
 
         /* remote control config detail infomation */
         public RemoteStatus m_RmStatus = new RemoteStatus();
@@ -178,7 +178,7 @@ namespace _350Client
         public Int32 g_RecTempValue;
         public Int32 g_RecCountDownOver;
 
-        private int onlyOneSound = 0;
+        private int soundPacketsSent = 0;
         #region windows Generate
 
         private System.ComponentModel.IContainer components;

@@ -25,7 +25,7 @@ namespace _350Client
         private Device mPlayDev;
         private SecondaryBuffer mPlayBuffer;
         private int mNextCaptureOffset = 0;
-        private int mSampleCount = 0;
+        private int mDataLength = 0;
         private string mFileName;
         private BinaryWriter mWriter;
         private Thread mCaptureThread;
@@ -81,9 +81,9 @@ namespace _350Client
             mRecBuffer.Stop();
             RecordCapturedData(true);
             mWriter.Seek(4, SeekOrigin.Begin);
-            mWriter.Write(36 + mSampleCount);
+            mWriter.Write(36 + mDataLength);
             mWriter.Seek(40, SeekOrigin.Begin);
-            mWriter.Write(mSampleCount);
+            mWriter.Write(mDataLength);
             mWriter.Close();
         }
 
@@ -146,7 +146,7 @@ namespace _350Client
                 int n = Math.Min(size, cNotifySize);
                 byte[] data = (byte[])mRecBuffer.Read(mNextCaptureOffset, typeof(byte), LockFlag.None, n);
                 mWriter.Write(data, 0, n);
-                mSampleCount += n;
+                mDataLength += n;
                 m_mainForm.SendSoundData(data, n);
                 mNextCaptureOffset = (mNextCaptureOffset + n) % (cNotifySize * cNotifyNum);
                 size -= n;
