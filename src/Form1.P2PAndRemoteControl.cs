@@ -825,7 +825,7 @@ namespace _350Client
                 // uses that cached value.
                 if (m_connectNetCamera.m_SDCardExist == 0)
                 {
-                    ErrorMessage(12);
+                    ErrorMessage((int)MsgType.MT_NOSD);
                     return;
                 }
                 byte[] buffer = new byte[4]{cmdType_rc, 81, 0, 0};
@@ -865,7 +865,7 @@ namespace _350Client
             {
                 if (m_connectNetCamera.m_SDCardExist == 0)
                 {
-                    ErrorMessage(12);
+                    ErrorMessage((int)MsgType.MT_NOSD);
                     return;
                 }
                 byte[] buffer = new byte[4]{cmdType_rc, 89, 0, 0};
@@ -914,7 +914,7 @@ namespace _350Client
                 }
                 if (m_connectNetCamera.m_SDCardExist == 0)
                 {
-                    ErrorMessage(12);
+                    ErrorMessage((int)MsgType.MT_NOSD);
                     return;
                 }
                 // State 5 is from the last LightPollingSomeValue reply, and recording is refused

@@ -47,7 +47,7 @@ namespace _350Client
                 return;
             }
 
-            if(curStatus == 0)
+            if(curStatus == StatusNumber.STATUS_OFF)
             {
                   ErrorMessage(1);
                   return;
@@ -252,7 +252,7 @@ namespace _350Client
             {
                 // Code 1 gives a message only when disconnected or while a download runs.
                 // Otherwise an empty string is shown.
-                if (curStatus == 0)
+                if (curStatus == StatusNumber.STATUS_OFF)
                 {
                     sS = Properties.Resources.status20;
                 }
@@ -462,7 +462,7 @@ namespace _350Client
                 return;
             }
 
-            if (curStatus == 0)
+            if (curStatus == StatusNumber.STATUS_OFF)
             {
                 ErrorMessage(1);
                 return;
@@ -574,7 +574,7 @@ namespace _350Client
                 return;
             }
 
-             if (curStatus == 0)
+             if (curStatus == StatusNumber.STATUS_OFF)
              {
                   ErrorMessage(1);
                   return;
@@ -771,7 +771,7 @@ namespace _350Client
                 return;
             }
 
-            if (curStatus == 0)
+            if (curStatus == StatusNumber.STATUS_OFF)
             {
                 ErrorMessage(1);
                 return;

@@ -608,7 +608,7 @@ namespace _350Client
                     Thread.Sleep(100);
                     lock (this)
                     {
-                        bytes[0] = 0xff;
+                        bytes[0] = this.cmdType_vendor;
                         bytes[1] = 2;
                         bytes[2] = 0;
                         bytes[3] = 5;
@@ -826,9 +826,9 @@ namespace _350Client
         {
             if (this.m_formControl.recording)
             {
-                // curStatus 0 means no connection. Audio can be started or stopped in any other
+                // STATUS_OFF means no connection. Audio can be started or stopped in any other
                 // state.
-                if (this.curStatus != 0)
+                if (this.curStatus != StatusNumber.STATUS_OFF)
                 {
                     this.recorder.RecStop();
                     // The recorder is dropped after stopping, so every start creates a new
@@ -842,7 +842,7 @@ namespace _350Client
                     this.ErrorMessage(1);
                 }
             }
-            else if (this.curStatus != 0)
+            else if (this.curStatus != StatusNumber.STATUS_OFF)
             {
                 this.recorder = new SoundRecord(this, SoundRecord.SoundUsage.UseRecord);
                 string fileName = null;
