@@ -584,7 +584,7 @@ namespace _350Client
                     backgroundWorker1.RunWorkerAsync();
                     return;
                 }
-                else if ((StatusNumber)curStatus == StatusNumber.ST_RECSTEP1_REC)
+                else if (curStatus == StatusNumber.ST_RECSTEP1_REC)
                 {
                     EnableRecButtons(true);
                     if (String.Compare(g_res, "step1ok") == 0)
@@ -748,7 +748,7 @@ namespace _350Client
                 {
                     if (String.Compare(g_res, "remotegetok") == 0)
                     {
-                        switch ((StatusNumber)(curStatus - 100))
+                        switch (curStatus - 100)
                         {
                             case StatusNumber.ST_RECORD:
                                 //===================================================
@@ -1139,7 +1139,7 @@ namespace _350Client
                         txtStatusDisplayRouter(Resources.status11);
                         if (IsFormControlAvailable())
                         {
-                            switch ((StatusNumber)(curStatus - 100))
+                            switch (curStatus - 100)
                             {
                                 case StatusNumber.ST_RECORD:
                                     //nothing
@@ -1469,7 +1469,7 @@ namespace _350Client
                     curStatus = StatusNumber.ST_CONNECTED;
                     return;
                 }
-                else if ((StatusNumber)curStatus == StatusNumber.ST_DISCONNECT)
+                else if (curStatus == StatusNumber.ST_DISCONNECT)
                 {
                     // On disconnect the file window is closed only if it is open.
                     if (m_formFile.isWindow)

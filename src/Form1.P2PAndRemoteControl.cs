@@ -312,11 +312,11 @@ namespace _350Client
                         this.t2 = DateTime.Now;
                         // This is the average frame rate over the whole session. Example: 300
                         // frames over 20 s gives 15 fps.
-                        TimeSpan t3 = new TimeSpan(this.t2.Subtract(tc.t1).Ticks);
-                        double num = ((double)tc.frmNo) / t3.TotalSeconds;
+                        TimeSpan elapsed = this.t2.Subtract(tc.t1);
+                        double fps = ((double)tc.frmNo) / elapsed.TotalSeconds;
                         if (g_sCmdLineParameter == "/debug")
                         {
-                            this.txtStatus1.Text = "Panel:"+tc.PanelIndex.ToString() +",fps = " + num;
+                            this.txtStatus1.Text = "Panel:"+tc.PanelIndex.ToString() +",fps = " + fps;
                         }
                         
                         if (tc.backShowVideo != null)
@@ -726,10 +726,9 @@ namespace _350Client
                 if (g_OperationBuf > 0)
                 {
                     DebugPrint("Operation = :" + g_OperationBuf.ToString());
-                    int tabPara = g_OperationBuf;
                     // Codes 1 to 3 run the list, protect or delete action. Code 4 waits for a
                     // download. Any other value clears the pending operation.
-                    switch (tabPara)
+                    switch (g_OperationBuf)
                     {
                         case 1:
                             btnList_Action();

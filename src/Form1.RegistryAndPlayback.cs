@@ -199,7 +199,7 @@ public partial class Form1 : System.Windows.Forms.Form
                 }
                 if (!bFound)
                 {
-                    RegistryKey key = soft.CreateSubKey(g_sApplicationName);
+                    soft.CreateSubKey(g_sApplicationName);
                 }
             }
     }
@@ -318,10 +318,9 @@ public partial class Form1 : System.Windows.Forms.Form
                         g_YUVStartPos += 8;
                     }
                     // The bitmap itself is the thumbnail, so no GDI copy is left to free.
-                    Image localImage = image;
                     if (g_curThumbDownloading >= 0 && g_curThumbDownloading < m_formFile.listView1.Items.Count)
                     {
-                        ((MyTag)m_formFile.listView1.Items[g_curThumbDownloading].Tag).iTag = localImage;
+                        ((MyTag)m_formFile.listView1.Items[g_curThumbDownloading].Tag).iTag = image;
                     }
                 }
                 else
@@ -397,7 +396,7 @@ public partial class Form1 : System.Windows.Forms.Form
             // The offset is written backwards from the last payload byte, most significant byte
             // first. For a 3-character name and offset 0x01020304, bytes 5..8 are 01 02 03 04.
             int i = fnameTN.Length + 5;
-            int offset = (int)g_ThumbOffset;
+            int offset = g_ThumbOffset;
             for (int j = 0; j < 4; j++)
             {
                 request[i--] = (byte)(offset & 0xff);
@@ -729,11 +728,9 @@ public partial class Form1 : System.Windows.Forms.Form
                     else
                     {
                         net_type = "LAN";
-                        string media_path = nc.m_MediaPath;
-                        string mediapath = media_path;
                         // An empty or all-";" media path counts as no camera, which is a different
                         // message from an unsupported encoder.
-                        string[] mediaArr = mediapath.Split(';');
+                        string[] mediaArr = nc.m_MediaPath.Split(';');
                         bool empty_camera = true;
                         for (int j = 0; j < mediaArr.Length; j++)
                         {

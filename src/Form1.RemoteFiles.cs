@@ -218,8 +218,6 @@ namespace _350Client
                 double downFinish=(double)g_curDownFileOffset;
                 downFinish=downFinish/(double)g_curDownFileLength;
                 downFinish*=100;
-                
-                string deviceName=Path.GetFileNameWithoutExtension(g_curDownFilePath);
 
                 m_formFile.progressDown.Visible = true;
                 m_formFile.btnStopDown.Visible = true;
@@ -684,12 +682,11 @@ namespace _350Client
                             Directory.CreateDirectory(Path.GetDirectoryName(g_curDownFilePath));
                         }
                         
-                        string tip1 = Properties.Resources.status49;
                         string filename = Path.GetFileName(g_curDownFilePath);
                         
                         if (m_RmStatus.rmDetectIR || m_RmStatus.rmDetectMode)
                         {
-                            txtStatusDisplayRouter(tip1);
+                            txtStatusDisplayRouter(Properties.Resources.status49);
                         }
                         else
                         {
@@ -1115,11 +1112,9 @@ namespace _350Client
                 selVLCServer.Items.Clear();
                 foreach (string skVS in srKeyServer)
                 {
-                    string sName = skVS;
-
                     // Only subkeys with exactly one '@' are taken as cameras. Missing values fall
                     // back to the defaults given, for example RtspPort 7070 and RcPort 5566.
-                    string[] sNames=sName.Split('@');
+                    string[] sNames=skVS.Split('@');
                     if (sNames.Length == 2)
                     {
                         RegistryKey rkVS = cmQuavivel.OpenSubKey(skVS, true);
@@ -1142,7 +1137,7 @@ namespace _350Client
                         ListViewItem curCameraView=new ListViewItem(tmpCamera.m_Name);
                         curCameraView.Tag=tmpCamera;
                         curCameraView.ImageIndex=0;
-                        curCameraView.ToolTipText=Properties.Resources.tip1+sNames[1].ToString()+"\n"+Properties.Resources.tip2+sNames[0].ToString();
+                        curCameraView.ToolTipText=Properties.Resources.tip1+sNames[1]+"\n"+Properties.Resources.tip2+sNames[0];
 
                         selVLCServer.Items.Add(curCameraView);
                     }

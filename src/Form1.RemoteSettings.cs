@@ -341,7 +341,7 @@ namespace _350Client
                 // Get steps are numbered 100 above the matching set steps. Subtracting 100 lets
                 // the same StatusNumber cases pick the query code, and curStatus keeps the +100
                 // value so the reply handler can tell a get from a set.
-                switch ((StatusNumber)((int)this.curGetStep - 100))
+                switch (this.curGetStep - 100)
                 {
                     case StatusNumber.ST_FRAMERATE:
                         buffer[1] = 0x10;
@@ -845,8 +845,7 @@ namespace _350Client
             else if (this.curStatus != StatusNumber.STATUS_OFF)
             {
                 this.recorder = new SoundRecord(this, SoundRecord.SoundUsage.UseRecord);
-                string fileName = null;
-                this.recorder.SetFileName(fileName = "test1.wav");
+                this.recorder.SetFileName("test1.wav");
                 this.recorder.RecStart();
                 // soundPacketsSent counts the sound packets sent since this start.
                 this.soundPacketsSent = 0;
@@ -906,8 +905,7 @@ namespace _350Client
                     int index = 0;
                     if (password.sNewPassword != "")
                     {
-                        string s = this.g_defaultUsername;
-                        byte[] buffer = Encoding.ASCII.GetBytes(s);
+                        byte[] buffer = Encoding.ASCII.GetBytes(this.g_defaultUsername);
                         // The payload is a length byte and the user name, then a length byte and
                         // the password. For a user name of 5 characters and a password of 8, num3
                         // = 2 + 5 + 8 = 15 and the array is 19 bytes long.
@@ -959,8 +957,7 @@ namespace _350Client
             // version is shown.
             if (g_sCmdLineParameter == "/debug")
             {
-                FormChangeLog log = new FormChangeLog();
-                log.ShowDialog();
+                new FormChangeLog().ShowDialog();
             }
             else
             {

@@ -658,9 +658,8 @@ namespace _350Client
                     m_connectNetCamera = curNet;
                     if (curNet.m_authorized == 1)
                     {
-                        int sendpos = 0, tmpLen;
-                        String tmpUsernameStr = g_defaultUsername;
-                        Byte[] tmpUsernameByte = Encoding.ASCII.GetBytes(tmpUsernameStr);
+                        int sendpos = 0;
+                        Byte[] tmpUsernameByte = Encoding.ASCII.GetBytes(g_defaultUsername);
                         int dataLen = 2 + tmpUsernameByte.Length + curNet.m_password.Length;
                         byte[] sendbytes = new byte[dataLen + 4];
 

@@ -126,7 +126,7 @@ namespace _350Client
                 }
                 else
                 {
-                    this.txtUID.Text = this.m_NetCamera.m_UID.ToString();
+                    this.txtUID.Text = this.m_NetCamera.m_UID;
                 }
                 this.txtRtspPort.Text = this.m_NetCamera.m_RtspPort.ToString();
                 this.txtRcPort.Text = this.m_NetCamera.m_RcPort.ToString();
@@ -134,15 +134,10 @@ namespace _350Client
                 this.txtTUTKPass.Text = this.m_NetCamera.m_TUTKPassword;
                 // m_MediaPath must not be null, or Split throws.
                 string mediaPath = this.m_NetCamera.m_MediaPath;
-                char[] separators;
                 string[] paths;
                 int index;
                 string url;
-                separators = new char[]
-                {
-                    ';'
-                };
-                paths = mediaPath.Split(separators);
+                paths = mediaPath.Split(';');
                 this.listView1.Items.Clear();
                 if (paths.GetLength(0) > 0)
                 {
@@ -242,13 +237,8 @@ namespace _350Client
             this.m_NetCamera.m_TUTKID = this.txtTUTKID.Text.Trim();
             this.m_NetCamera.m_TUTKPassword = this.txtTUTKPass.Text;
             string mediaPath = this.m_NetCamera.m_MediaPath;
-            char[] separators;
             string[] paths;
-            separators = new char[]
-            {
-                ';'
-            };
-            paths = mediaPath.Split(separators);
+            paths = mediaPath.Split(';');
             // A list of three or more entries is replaced by the two default streams.
             if (paths.Length == 0 || paths.Length > 2)
             {
