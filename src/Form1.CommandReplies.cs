@@ -386,14 +386,13 @@ namespace _350Client
                                 }
                                 else
                                 {
-                                    // A later record's length takes its high byte from header + 18
-                                    // and its low byte from header + FileLengthInfoOffset, not
-                                    // from header + 19. Its type is read from totalBytes before
+                                    // A later record's length is big-endian at header + 18 and
+                                    // header + 19. Its type is read from totalBytes before
                                     // the st2 < dataLen check, so totalBytes must be long enough
                                     // for that read.
                                     int fileInfoLen2 = (int)totalBytes[st2 + 18];
                                     fileInfoLen2 <<= 8;
-                                    fileInfoLen2 += (int)totalBytes[st2 + FileLengthInfoOffset];
+                                    fileInfoLen2 += (int)totalBytes[st2 + 19];
 
                                     if (fileInfoLen2 > 0)
                                     {
@@ -423,7 +422,7 @@ namespace _350Client
                                             {
                                                 int fileInfoLen3 = (int)totalBytes[st3 + 18];
                                                 fileInfoLen3 <<= 8;
-                                                fileInfoLen3 += (int)totalBytes[st3 + FileLengthInfoOffset];
+                                                fileInfoLen3 += (int)totalBytes[st3 + 19];
 
                                                 if (fileInfoLen3 > 0)
                                                 {
