@@ -30,118 +30,118 @@ namespace _350Client
                 {
                     if (g_res.IndexOf("error") < 0)
                     {
-                        string[] temp00 = g_res.Split('|');
+                        string[] entries = g_res.Split('|');
                         // A full page splits into g_FileListPageSize items plus an empty string at
                         // each end. For example, a page size of 10 with "|a|...|j|" gives 12
                         // parts. Any other count means this is the last page.
-                        if (temp00.Length != g_FileListPageSize+2) //| and blank
+                        if (entries.Length != g_FileListPageSize+2) //| and blank
                         {
                             g_FileListPageEnd = true;
                         }
-                        foreach (string temp_item in temp00)
+                        foreach (string entry in entries)
                         {
-                            if (temp_item != "")
+                            if (entry != "")
                             {
-                                string[] temp01 = temp_item.Split(',');
+                                string[] fields = entry.Split(',');
 
                                 ListViewItem lwItem = null;
-                                string tag_temp = "";
-                                int tv = 0;
+                                string rowTag = "";
+                                int fieldIndex = 0;
                                 // Only items with exactly five comma fields become rows. Empty
-                                // fields are skipped without advancing tv, so one blank field
-                                // shifts the meaning of every field after it.
-                                if (temp01.Length == 5)
+                                // fields are skipped without advancing fieldIndex, so one blank
+                                // field shifts the meaning of every field after it.
+                                if (fields.Length == 5)
                                 {
-                                    foreach (string tmp in temp01)
+                                    foreach (string field in fields)
                                     {
-                                        if (tmp != "")
+                                        if (field != "")
                                         {
                                             if (lwItem == null)
                                             {
-                                                lwItem = new ListViewItem(tmp);
+                                                lwItem = new ListViewItem(field);
                                                 // The tag is built as the name without dots, then
                                                 // the date digits, then the length digits. For
                                                 // example, "A.B" with length "1234" gives "AB", then
                                                 // the date, then "1234". Merging and local-path
                                                 // lookup use this tag as the row key.
-                                                tag_temp = tmp.Replace(".", "");
+                                                rowTag = field.Replace(".", "");
                                             }
                                             else
                                             {
-                                                tv++;
-                                                string tmp_s = tmp;
+                                                fieldIndex++;
+                                                string cellText = field;
                                                 // The date is shown as YYYY/MM/DD only when it has
                                                 // at least 8 characters, and only then is it
                                                 // appended to the tag. A shorter date is shown as it
                                                 // stands.
-                                                if (tv == 1 && tmp.Length >= 8)
+                                                if (fieldIndex == 1 && field.Length >= 8)
                                                 {
-                                                    tmp_s = tmp.Substring(0, 4) + "/" + tmp.Substring(4, 2) + "/" + tmp.Substring(6, 2);
-                                                    tag_temp += tmp;
+                                                    cellText = field.Substring(0, 4) + "/" + field.Substring(4, 2) + "/" + field.Substring(6, 2);
+                                                    rowTag += field;
                                                 }
-                                                else if (tv == 2 && tmp.Length >= 6)
+                                                else if (fieldIndex == 2 && field.Length >= 6)
                                                 {
                                                     // The time is shown as HH:MM:SS when it has at least
                                                     // 6 characters. It is not part of the tag.
-                                                    tmp_s = tmp.Substring(0, 2) + ":" + tmp.Substring(2, 2) + ":" + tmp.Substring(4, 2);
+                                                    cellText = field.Substring(0, 2) + ":" + field.Substring(2, 2) + ":" + field.Substring(4, 2);
                                                 }
-                                                else if (tv == 4)
+                                                else if (fieldIndex == 4)
                                                 {
-                                                    int fl = 0;
+                                                    int fileLength = 0;
                                                     // A length that fails to parse stays 0 and is shown
                                                     // as "NULL". Such rows are dropped below.
-                                                    Int32.TryParse(tmp, out fl);
-                                                    if (fl <= 0)
+                                                    Int32.TryParse(field, out fileLength);
+                                                    if (fileLength <= 0)
                                                     {
-                                                        tmp_s = "NULL";
+                                                        cellText = "NULL";
                                                     }
                                                     else
                                                     {
-                                                        tmp_s = Int32ToLenString(fl);
+                                                        cellText = Int32ToLenString(fileLength);
                                                     }
                                                     // The length must stay the last part of the tag.
                                                     // Below, the local length check reads the tag from
                                                     // FileLengthInfoOffset to the end, which assumes the
                                                     // name and date always fill exactly that many
                                                     // characters.
-                                                    tag_temp += tmp;
+                                                    rowTag += field;
                                                 }
-                                                else if (tv == 3)
+                                                else if (fieldIndex == 3)
                                                 {
                                                     // Only the flag "1" means writable. Any other value,
                                                     // including an unknown one, is shown as read-only.
-                                                    if (tmp == "1")
+                                                    if (field == "1")
                                                     {
-                                                        tmp_s = "RW";
+                                                        cellText = "RW";
                                                     }
                                                     else
                                                     {
-                                                        tmp_s = "R";
+                                                        cellText = "R";
                                                     }
                                                 }
-                                                lwItem.SubItems.Add(tmp_s);
+                                                lwItem.SubItems.Add(cellText);
                                             }
                                         }
                                     }
                                 }
                                 if (lwItem != null)
                                 {
-                                    lwItem.Tag = new MyTag(tag_temp, null, -1);
+                                    lwItem.Tag = new MyTag(rowTag, null, -1);
 
                                     // Local status starts as status46. A local file of nonzero
                                     // size at least as large as the remote length stays status46,
                                     // and a smaller one gets status47. If that file is missing,
                                     // the path without its last 4 characters is checked, and an
                                     // exact length match gives status48.
-                                    string localFile = GetDownFileLocalPath(tag_temp, lwItem.Text);
+                                    string localFile = GetDownFileLocalPath(rowTag, lwItem.Text);
                                     string localStatus = Resources.status46;
                                     if (localFile != "")
                                     {
-                                        // l1 is the remote length taken from the tag. The local
-                                        // status is compared only when that parses as an int.
-                                        string online = tag_temp.Substring(FileLengthInfoOffset);
-                                        int l1 = 0;
-                                        if (Int32.TryParse(online, out l1))
+                                        // remoteLength is taken from the tag. The local status
+                                        // is compared only when that parses as an int.
+                                        string remoteLengthText = rowTag.Substring(FileLengthInfoOffset);
+                                        int remoteLength = 0;
+                                        if (Int32.TryParse(remoteLengthText, out remoteLength))
                                         {
                                             FileInfo fi = new FileInfo(localFile);
                                             if (fi.Exists)
@@ -150,7 +150,7 @@ namespace _350Client
                                                 // range wrap and skip these comparisons.
                                                 if ((int)fi.Length > 0)
                                                 {
-                                                    if (l1 <= (int)fi.Length)
+                                                    if (remoteLength <= (int)fi.Length)
                                                     {
                                                         localStatus = Resources.status46;
                                                     }
@@ -171,7 +171,7 @@ namespace _350Client
                                                 {
                                                     if ((int)fi2.Length > 0)
                                                     {
-                                                        if (l1 == (int)fi2.Length)
+                                                        if (remoteLength == (int)fi2.Length)
                                                         {
                                                             localStatus = Resources.status48;
                                                         }
@@ -795,18 +795,18 @@ namespace _350Client
                                     // month, day, hour, minute and second follow one byte each.
                                     // Every field is range-checked because the DateTime
                                     // constructor throws on invalid values.
-                                    int r1, r2;
-                                    r1 = ((int)totalBytes[5]);
-                                    r2 = ((int)totalBytes[6]);
-                                    int v1 = r1 + r2 * 256;
-                                    if (v1 > 1900 && v1 < 2500 && totalBytes[7] > 0 && totalBytes[7] < 13 && totalBytes[8] > 0 && totalBytes[8] < 32 && totalBytes[9] >= 0 && totalBytes[9] < 24 && totalBytes[10] >= 0 && totalBytes[10] < 60 && totalBytes[11] >= 0 && totalBytes[11] < 60)
+                                    int yearLow, yearHigh;
+                                    yearLow = ((int)totalBytes[5]);
+                                    yearHigh = ((int)totalBytes[6]);
+                                    int year = yearLow + yearHigh * 256;
+                                    if (year > 1900 && year < 2500 && totalBytes[7] > 0 && totalBytes[7] < 13 && totalBytes[8] > 0 && totalBytes[8] < 32 && totalBytes[9] >= 0 && totalBytes[9] < 24 && totalBytes[10] >= 0 && totalBytes[10] < 60 && totalBytes[11] >= 0 && totalBytes[11] < 60)
                                     {
-                                        DateTime dt00 = new DateTime(((int)totalBytes[5]) + ((int)totalBytes[6]) * 256, ((int)totalBytes[7]), ((int)totalBytes[8]), ((int)totalBytes[9]), ((int)totalBytes[10]), ((int)totalBytes[11]));
+                                        DateTime cameraTime = new DateTime(((int)totalBytes[5]) + ((int)totalBytes[6]) * 256, ((int)totalBytes[7]), ((int)totalBytes[8]), ((int)totalBytes[9]), ((int)totalBytes[10]), ((int)totalBytes[11]));
                                         if (IsFormControlAvailable())
                                         {
-                                            m_formControl.dtpickRc.Value = dt00;
+                                            m_formControl.dtpickRc.Value = cameraTime;
                                         }
-                                        m_RmStatus.rmDate = dt00;
+                                        m_RmStatus.rmDate = cameraTime;
                                     }
                                 }
                                 break;

@@ -17,76 +17,76 @@ namespace _350Client
         /// </summary>
         void ApplyResource()
         {
-            foreach (Control e in this.Controls)
+            foreach (Control control in this.Controls)
             {
-                this.g_resource.ApplyResources(e, e.Name);
-                Form1.ApplyControlRes(this.g_resource, e);
+                this.g_resource.ApplyResources(control, control.Name);
+                Form1.ApplyControlRes(this.g_resource, control);
             }
             // The child dialogs are touched only while isWindow is set.
             if (this.m_formFile != null && this.m_formFile.isWindow)
             {
-                foreach (Control e2 in this.m_formFile.Controls)
+                foreach (Control control in this.m_formFile.Controls)
                 {
-                    this.g_resource.ApplyResources(e2, e2.Name);
-                    Form1.ApplyControlRes(this.g_resource, e2);
+                    this.g_resource.ApplyResources(control, control.Name);
+                    Form1.ApplyControlRes(this.g_resource, control);
                 }
-                foreach (ToolStripMenuItem toolStripMenuItem in this.m_formFile.cMenuFile.Items)
+                foreach (ToolStripMenuItem menuItem in this.m_formFile.cMenuFile.Items)
                 {
-                    this.g_resource.ApplyResources(toolStripMenuItem, toolStripMenuItem.Name);
-                    foreach (ToolStripItem toolStripItem in toolStripMenuItem.DropDownItems)
+                    this.g_resource.ApplyResources(menuItem, menuItem.Name);
+                    foreach (ToolStripItem subItem in menuItem.DropDownItems)
                     {
                         // Drop-down entries that are not menu items, such as separators, carry no
                         // resources and are skipped.
-                        if (toolStripItem is ToolStripMenuItem)
+                        if (subItem is ToolStripMenuItem)
                         {
-                            this.g_resource.ApplyResources(toolStripItem, toolStripItem.Name);
-                            Form1.ApplyMenuRes(this.g_resource, toolStripItem);
+                            this.g_resource.ApplyResources(subItem, subItem.Name);
+                            Form1.ApplyMenuRes(this.g_resource, subItem);
                         }
                     }
                 }
             }
             if (this.m_formControl != null && this.m_formControl.isWindow)
             {
-                foreach (Control e3 in this.m_formControl.Controls)
+                foreach (Control control in this.m_formControl.Controls)
                 {
-                    this.g_resource.ApplyResources(e3, e3.Name);
-                    Form1.ApplyControlRes(this.g_resource, e3);
+                    this.g_resource.ApplyResources(control, control.Name);
+                    Form1.ApplyControlRes(this.g_resource, control);
                 }
             }
-            foreach (ToolStripMenuItem toolStripMenuItem2 in this.menuStrip1.Items)
+            foreach (ToolStripMenuItem menuItem in this.menuStrip1.Items)
             {
-                this.g_resource.ApplyResources(toolStripMenuItem2, toolStripMenuItem2.Name);
-                foreach (ToolStripItem toolStripItem2 in toolStripMenuItem2.DropDownItems)
+                this.g_resource.ApplyResources(menuItem, menuItem.Name);
+                foreach (ToolStripItem subItem in menuItem.DropDownItems)
                 {
-                    if (toolStripItem2 is ToolStripMenuItem)
+                    if (subItem is ToolStripMenuItem)
                     {
-                        this.g_resource.ApplyResources(toolStripItem2, toolStripItem2.Name);
-                        Form1.ApplyMenuRes(this.g_resource, toolStripItem2);
+                        this.g_resource.ApplyResources(subItem, subItem.Name);
+                        Form1.ApplyMenuRes(this.g_resource, subItem);
                     }
                 }
             }
-            foreach (ToolStripMenuItem toolStripMenuItem3 in this.cMenuFile.Items)
+            foreach (ToolStripMenuItem menuItem in this.cMenuFile.Items)
             {
-                this.g_resource.ApplyResources(toolStripMenuItem3, toolStripMenuItem3.Name);
-                foreach (ToolStripItem toolStripItem3 in toolStripMenuItem3.DropDownItems)
+                this.g_resource.ApplyResources(menuItem, menuItem.Name);
+                foreach (ToolStripItem subItem in menuItem.DropDownItems)
                 {
-                    if (toolStripItem3 is ToolStripMenuItem)
+                    if (subItem is ToolStripMenuItem)
                     {
-                        this.g_resource.ApplyResources(toolStripItem3, toolStripItem3.Name);
-                        Form1.ApplyMenuRes(this.g_resource, toolStripItem3);
+                        this.g_resource.ApplyResources(subItem, subItem.Name);
+                        Form1.ApplyMenuRes(this.g_resource, subItem);
                     }
                 }
             }
             // The remote menu also holds separators, which carry no resources.
-            foreach (ToolStripMenuItem toolStripMenuItem4 in this.cMenuRemote.Items.OfType<ToolStripMenuItem>())
+            foreach (ToolStripMenuItem menuItem in this.cMenuRemote.Items.OfType<ToolStripMenuItem>())
             {
-                this.g_resource.ApplyResources(toolStripMenuItem4, toolStripMenuItem4.Name);
-                foreach (ToolStripItem toolStripItem4 in toolStripMenuItem4.DropDownItems)
+                this.g_resource.ApplyResources(menuItem, menuItem.Name);
+                foreach (ToolStripItem subItem in menuItem.DropDownItems)
                 {
-                    if (toolStripItem4 is ToolStripMenuItem)
+                    if (subItem is ToolStripMenuItem)
                     {
-                        this.g_resource.ApplyResources(toolStripItem4, toolStripItem4.Name);
-                        Form1.ApplyMenuRes(this.g_resource, toolStripItem4);
+                        this.g_resource.ApplyResources(subItem, subItem.Name);
+                        Form1.ApplyMenuRes(this.g_resource, subItem);
                     }
                 }
             }

@@ -234,23 +234,23 @@ namespace _350Client
                 // avClientStart returning a negative index.
                 tc.gSID = IOTC_Connect_ByUID(szTutkID);
                 DebugPrint("Step 2: call IOTC_Connect_ByUID(" + szTutkID + ") ret(" + tc.gSID + ").......");
-                IOTC.st_SInfo gSInfo = new IOTC.st_SInfo();
-                IOTC_Session_Check(tc.gSID, ref gSInfo);
+                IOTC.st_SInfo sessionInfo = new IOTC.st_SInfo();
+                IOTC_Session_Check(tc.gSID, ref sessionInfo);
                 // Modes 0, 1 and 2 are logged as P2P, RLY and LAN. Any other mode value is not
                 // logged.
-                if (gSInfo.Mode == 0)
+                if (sessionInfo.Mode == 0)
                 {
-                    DebugPrint("Device is from " + gSInfo.RemoteIP[0] + ":" + gSInfo.RemotePort + "[" + gSInfo.UID + "]Mode=P2P");
+                    DebugPrint("Device is from " + sessionInfo.RemoteIP[0] + ":" + sessionInfo.RemotePort + "[" + sessionInfo.UID + "]Mode=P2P");
                 }
-                else if (gSInfo.Mode == 1)
+                else if (sessionInfo.Mode == 1)
                 {
-                    DebugPrint("Device is from " + gSInfo.RemoteIP[0] + ":" + gSInfo.RemotePort + "[" + gSInfo.UID + "]Mode=RLY");
+                    DebugPrint("Device is from " + sessionInfo.RemoteIP[0] + ":" + sessionInfo.RemotePort + "[" + sessionInfo.UID + "]Mode=RLY");
                 }
-                else if (gSInfo.Mode == 2)
+                else if (sessionInfo.Mode == 2)
                 {
-                    DebugPrint("Device is from " + gSInfo.RemoteIP[0] + ":" + gSInfo.RemotePort + "[" + gSInfo.UID + "]Mode=LAN");
+                    DebugPrint("Device is from " + sessionInfo.RemoteIP[0] + ":" + sessionInfo.RemotePort + "[" + sessionInfo.UID + "]Mode=LAN");
                 }
-                DebugPrint("Device info VER[" + gSInfo.IOTCVersion + "] NAT[" + gSInfo.NatType + "]");
+                DebugPrint("Device info VER[" + sessionInfo.IOTCVersion + "] NAT[" + sessionInfo.NatType + "]");
                 UInt32 pnServType = 0;
                 // The 20000 argument is passed to avClientStart as given. A negative index means
                 // failure, and the method returns with vPlayer already marked as playing.
@@ -983,32 +983,32 @@ namespace _350Client
             {
                 // The combo indexes map to durations: 0→30, 1→60, 2→120, 3→600, 4→1800. Any other
                 // index falls back to 30.
-                int tmp = 30;
+                int recSeconds = 30;
                 if (m_formControl.selRcRecDur.SelectedIndex == 0)
                 {
-                    tmp = 30;
+                    recSeconds = 30;
                 }
                 else if (m_formControl.selRcRecDur.SelectedIndex == 1)
                 {
-                    tmp = 60;
+                    recSeconds = 60;
                 }
                 else if (m_formControl.selRcRecDur.SelectedIndex == 2)
                 {
-                    tmp = 120;
+                    recSeconds = 120;
                 }
                 else if (m_formControl.selRcRecDur.SelectedIndex == 3)
                 {
-                    tmp = 600;
+                    recSeconds = 600;
                 }
                 else if (m_formControl.selRcRecDur.SelectedIndex == 4)
                 {
-                    tmp = 1800;
+                    recSeconds = 1800;
                 }
                 else
                 {
-                    tmp = 30;
+                    recSeconds = 30;
                 }
-                if (m_RmStatus.rmRecTime != tmp)
+                if (m_RmStatus.rmRecTime != recSeconds)
                 {
                     return true;
                 }
@@ -1173,7 +1173,7 @@ namespace _350Client
                 return;
             }
 
-            bool NeedSend = true;
+            bool needSend = true;
             byte[] buffer = null;
 
             if (IsFormControlAvailable())
@@ -1187,7 +1187,7 @@ namespace _350Client
                         buffer = new byte[5] { 0, 86, 0, 1, 0 };
                         if (m_RmStatus.rmDetectMode == m_formControl.cbRcMD.Checked)
                         {
-                            NeedSend = false;
+                            needSend = false;
                         }
                         else
                         {
@@ -1198,7 +1198,7 @@ namespace _350Client
                         buffer = new byte[5] { 0, 88, 0, 1, 0 };// detect IR mode
                         if (m_RmStatus.rmDetectIR == m_formControl.cbRcIR.Checked)
                         {
-                            NeedSend = false;
+                            needSend = false;
                         }
                         else
                         {
@@ -1206,16 +1206,16 @@ namespace _350Client
                         }
                         break;
                     default:
-                        NeedSend = false;
+                        needSend = false;
                         break;
                 }
             }
             else
             {
-                NeedSend = false;
+                needSend = false;
             }
 
-            if (NeedSend == true)
+            if (needSend == true)
             {
                 lock (this)
                 {

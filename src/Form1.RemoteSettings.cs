@@ -22,7 +22,7 @@ namespace _350Client
             // again on the next tick.
             if (this.curStatus == StatusNumber.ST_CONNECTED)
             {
-                bool flag = true;
+                bool needSend = true;
                 byte[] buffer = null;
                 if (this.IsFormControlAvailable())
                 {
@@ -50,7 +50,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -63,42 +63,42 @@ namespace _350Client
                             buffer[3] = 2;
                             // The five list entries map to 30, 60, 120, 600 and 1800 (0x708)
                             // seconds. No selection or any other index falls back to 30.
-                            int num = 30;
+                            int recSeconds = 30;
                             if (this.m_formControl.selRcRecDur.SelectedIndex == 0)
                             {
-                                num = 30;
+                                recSeconds = 30;
                             }
                             else if (this.m_formControl.selRcRecDur.SelectedIndex == 1)
                             {
-                                num = 60;
+                                recSeconds = 60;
                             }
                             else if (this.m_formControl.selRcRecDur.SelectedIndex == 2)
                             {
-                                num = 120;
+                                recSeconds = 120;
                             }
                             else if (this.m_formControl.selRcRecDur.SelectedIndex == 3)
                             {
-                                num = 600;
+                                recSeconds = 600;
                             }
                             else if (this.m_formControl.selRcRecDur.SelectedIndex == 4)
                             {
-                                num = 0x708;
+                                recSeconds = 0x708;
                             }
                             else
                             {
-                                num = 30;
+                                recSeconds = 30;
                             }
-                            if (this.m_RmStatus.rmRecTime != num)
+                            if (this.m_RmStatus.rmRecTime != recSeconds)
                             {
                                 // The clip length is sent big-endian. For example, 1800 = 0x0708
                                 // gives buffer[4] = 0x07 and buffer[5] = 0x08. The highest value,
                                 // 1800, fits in 16 bits.
-                                buffer[4] = (byte)((num & 0xff00) >> 8);
-                                buffer[5] = (byte)(num & 0xff);
+                                buffer[4] = (byte)((recSeconds & 0xff00) >> 8);
+                                buffer[5] = (byte)(recSeconds & 0xff);
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
                         }
@@ -110,7 +110,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -125,7 +125,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -137,7 +137,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -149,7 +149,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -159,15 +159,15 @@ namespace _350Client
                             // → 1, 1 → 2 and 2 → 3. An unselected list (-1) sends 1.
                             if ((this.m_formControl.selRcResolution.Items.Count == 3) && (this.m_RmStatus.rmResolution == 3) && (this.m_formControl.selRcResolution.SelectedIndex == 2))
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             else if ((this.m_RmStatus.rmResolution == 2) && (this.m_formControl.selRcResolution.SelectedIndex == 1))
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             else if ((this.m_RmStatus.rmResolution == 1) && (this.m_formControl.selRcResolution.SelectedIndex == 0))
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             else
                             {
@@ -206,11 +206,11 @@ namespace _350Client
                             // If neither radio button is checked, nothing is sent.
                             if ((this.m_RmStatus.rmFreq == 100) && this.m_formControl.rbRc50Hz.Checked)
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             else if ((this.m_RmStatus.rmFreq == 120) && this.m_formControl.rbRc60Hz.Checked)
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             else if (this.m_formControl.rbRc50Hz.Checked)
                             {
@@ -222,7 +222,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -234,7 +234,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -246,7 +246,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -258,7 +258,7 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
@@ -275,20 +275,20 @@ namespace _350Client
                             }
                             else
                             {
-                                flag = false;
+                                needSend = false;
                             }
                             break;
 
                         default:
-                            flag = false;
+                            needSend = false;
                             break;
                     }
                 }
                 else
                 {
-                    flag = false;
+                    needSend = false;
                 }
-                if (flag)
+                if (needSend)
                 {
                     // All socket writes lock on the form, so this frame cannot interleave with
                     // audio or other commands sent from other threads.
@@ -334,7 +334,7 @@ namespace _350Client
         {
             if (this.curStatus == StatusNumber.ST_CONNECTED)
             {
-                bool flag = true;
+                bool needSend = true;
                 // Get requests are a bare 4-byte header with an empty payload: command type, query
                 // code, length 0.
                 byte[] buffer = new byte[4];
@@ -399,10 +399,10 @@ namespace _350Client
                         break;
 
                     default:
-                        flag = false;
+                        needSend = false;
                         break;
                 }
-                if (flag)
+                if (needSend)
                 {
                     buffer[0] = this.cmdType_rc;
                     lock (this)
@@ -468,8 +468,8 @@ namespace _350Client
             // selected.
             if (this.curStatus == StatusNumber.ST_CONNECTED)
             {
-                NetCamera tag = (NetCamera) this.selVLCServer.SelectedItems[0].Tag;
-                if (tag.m_supportRc == 1)
+                NetCamera camera = (NetCamera) this.selVLCServer.SelectedItems[0].Tag;
+                if (camera.m_supportRc == 1)
                 {
                     this.DebugPrint("SetDefault In");
                     // The first frame asks for the defaults. The frames after it wrap a normal set
@@ -513,9 +513,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception2)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5316 \n" + exception2.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5316 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -537,9 +537,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 10);
                         }
-                        catch (Exception exception3)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5339 \n" + exception3.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5339 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -558,9 +558,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception4)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5362 \n" + exception4.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5362 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -579,9 +579,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception5)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5385 \n" + exception5.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5385 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -600,9 +600,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception6)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5407 \n" + exception6.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5407 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -621,9 +621,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception7)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5430 \n" + exception7.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5430 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -642,9 +642,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception8)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5452 \n" + exception8.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5452 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -663,9 +663,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception9)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5474 \n" + exception9.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5474 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -684,9 +684,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception10)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5496 \n" + exception10.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5496 \n" + exception.Message, Resources.status14);
                         }
                     }
                     Thread.Sleep(100);
@@ -705,9 +705,9 @@ namespace _350Client
                         {
                             this.tcp_stream.Write(bytes, 0, 9);
                         }
-                        catch (Exception exception11)
+                        catch (Exception exception)
                         {
-                            this.txtExceptionRouter("Line 5520 \n" + exception11.Message, Resources.status14);
+                            this.txtExceptionRouter("Line 5520 \n" + exception.Message, Resources.status14);
                         }
                     }
                     // The confirmation is shown even if some writes failed, because those failures
@@ -791,8 +791,8 @@ namespace _350Client
             {
                 if (this.selVLCServer.Items[i].Tag != null)
                 {
-                    NetCamera mp = (NetCamera) this.selVLCServer.Items[i].Tag;
-                    if (mp.Equals(nc))
+                    NetCamera listedCamera = (NetCamera) this.selVLCServer.Items[i].Tag;
+                    if (listedCamera.Equals(nc))
                     {
                         return true;
                     }
@@ -899,29 +899,29 @@ namespace _350Client
             }
             else if (this.m_connectNetCamera.m_authorized == 1)
             {
-                FormPassword password = new FormPassword(this, this.m_connectNetCamera.m_password);
-                if (password.ShowDialog() == DialogResult.OK)
+                FormPassword passwordForm = new FormPassword(this, this.m_connectNetCamera.m_password);
+                if (passwordForm.ShowDialog() == DialogResult.OK)
                 {
                     int index = 0;
-                    if (password.sNewPassword != "")
+                    if (passwordForm.sNewPassword != "")
                     {
                         byte[] buffer = Encoding.ASCII.GetBytes(this.g_defaultUsername);
                         // The payload is a length byte and the user name, then a length byte and
-                        // the password. For a user name of 5 characters and a password of 8, num3
-                        // = 2 + 5 + 8 = 15 and the array is 19 bytes long.
-                        int num3 = (2 + buffer.Length) + password.sNewPassword.Length;
-                        byte[] array = new byte[num3 + 4];
+                        // the password. For a user name of 5 characters and a password of 8,
+                        // payloadLength = 2 + 5 + 8 = 15 and the array is 19 bytes long.
+                        int payloadLength = (2 + buffer.Length) + passwordForm.sNewPassword.Length;
+                        byte[] array = new byte[payloadLength + 4];
                         array[0] = this.cmdType_vendor;
                         array[1] = 4;
                         array[2] = 0;
                         // Length bytes are single bytes, so the user name and password together
                         // must stay within 253 characters. Non-ASCII characters become '?' under
                         // ASCII encoding, so the byte count equals the character count.
-                        array[3] = (byte) num3;
+                        array[3] = (byte) payloadLength;
                         array[4] = (byte) buffer.Length;
                         Array.Copy(buffer, 0, array, 5, buffer.Length);
                         index = 5 + buffer.Length;
-                        byte[] bytes = Encoding.ASCII.GetBytes(password.sNewPassword);
+                        byte[] bytes = Encoding.ASCII.GetBytes(passwordForm.sNewPassword);
                         array[index] = (byte) bytes.Length;
                         index++;
                         Array.Copy(bytes, 0, array, index, bytes.Length);
@@ -940,7 +940,7 @@ namespace _350Client
                         // reply.
                         this.curStatus = StatusNumber.ST_CHANGEPASSWORD;
                         this.EnableRemoteControl(false);
-                        this.m_newPass = password.sNewPassword;
+                        this.m_newPass = passwordForm.sNewPassword;
                         this.backgroundWorker1.RunWorkerAsync();
                     }
                 }
@@ -1000,12 +1000,12 @@ namespace _350Client
         /// Walks the child controls depth-first and applies resources by each control's Name. A
         /// control whose name has no resource entries is left as it is.
         /// </summary>
-        private static void ApplyControlRes(ComponentResourceManager re1, Control ct1)
+        private static void ApplyControlRes(ComponentResourceManager resources, Control parent)
         {
-            foreach (Control control in ct1.Controls)
+            foreach (Control control in parent.Controls)
             {
-                re1.ApplyResources(control, control.Name);
-                ApplyControlRes(re1, control);
+                resources.ApplyResources(control, control.Name);
+                ApplyControlRes(resources, control);
             }
         }
 
@@ -1013,14 +1013,14 @@ namespace _350Client
         /// Only menu items have drop-down children. Other ToolStrip items have their resources
         /// applied only by the caller.
         /// </summary>
-        private static void ApplyMenuRes(ComponentResourceManager re1, ToolStripItem ct1)
+        private static void ApplyMenuRes(ComponentResourceManager resources, ToolStripItem parent)
         {
-            if (ct1 is ToolStripMenuItem)
+            if (parent is ToolStripMenuItem)
             {
-                foreach (ToolStripItem item in ((ToolStripMenuItem) ct1).DropDownItems)
+                foreach (ToolStripItem item in ((ToolStripMenuItem) parent).DropDownItems)
                 {
-                    re1.ApplyResources(item, item.Name);
-                    ApplyMenuRes(re1, item);
+                    resources.ApplyResources(item, item.Name);
+                    ApplyMenuRes(resources, item);
                 }
             }
         }

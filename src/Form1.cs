@@ -571,17 +571,16 @@ namespace _350Client
         private bool IsIPAddress(string sInput)
         {
 
-            string pattern = sInput;
-            string[] adds = pattern.Split('.');
-            if (adds.Length != 4)
+            string[] octets = sInput.Split('.');
+            if (octets.Length != 4)
             {
                 return false;
             }
-            foreach (string add in adds)
+            foreach (string octet in octets)
             {
-                int q;
-                bool a = int.TryParse(add, out q);
-                if (!a || q < 0 || q > 255)
+                int value;
+                bool parsed = int.TryParse(octet, out value);
+                if (!parsed || value < 0 || value > 255)
                 {
                     return false;
                 }
@@ -876,8 +875,8 @@ namespace _350Client
                 if ((totalBytes[1] == 0xa1)
                     && curReadByteNum >= 4)
                 {
-                    int curPos = 0;
-                    Int32 curValue = 0;
+                    int entryTextLength = 0;
+                    Int32 fileLength = 0;
                     Int32 curIndex = 4;
 
 
@@ -907,33 +906,33 @@ namespace _350Client
                     while (curIndex < curReadByteNum)
                     {
 
-                        curPos = 0;
-                        curPos = totalBytes[curIndex];
-                        curPos *= 256;
-                        curPos += totalBytes[curIndex + 1];
+                        entryTextLength = 0;
+                        entryTextLength = totalBytes[curIndex];
+                        entryTextLength *= 256;
+                        entryTextLength += totalBytes[curIndex + 1];
                         curIndex += 2;
-                        if (curIndex + curPos + 4 > curReadByteNum)
+                        if (curIndex + entryTextLength + 4 > curReadByteNum)
                         {
                             System.Diagnostics.Trace.WriteLine("end");
                             break;
                         }
-                        g_res += Encoding.ASCII.GetString(totalBytes, curIndex, curPos);
+                        g_res += Encoding.ASCII.GetString(totalBytes, curIndex, entryTextLength);
 
-                        curIndex += curPos;
+                        curIndex += entryTextLength;
 
-                        curValue = 0;
+                        fileLength = 0;
                         for (int i = 0; i < 4; i++)
                         {
-                            curValue += totalBytes[curIndex + i];
+                            fileLength += totalBytes[curIndex + i];
                             if (i != 3)
                             {
-                                curValue *= 256;
+                                fileLength *= 256;
                             }
                         }
                         curIndex += 4;
 
                         g_res += ",";
-                        g_res += curValue.ToString();
+                        g_res += fileLength.ToString();
                         g_res += "|";
 
                     }
