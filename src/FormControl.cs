@@ -28,17 +28,16 @@ namespace _350Client
             isWindow = true;
             txtStatus1.Width = statusStrip1.Width;
 
-            // bjw goes false when any ';'-separated media path entry begins with "webcam".
-            bool bjw = true;
-            string medp = m_mainForm.m_connectNetCamera.m_MediaPath;
-            string[] me = medp.Split(';');
-            if (me.Length > 0)
+            // bNoWebcam goes false when any ';'-separated media path entry begins with "webcam".
+            bool bNoWebcam = true;
+            string[] mediaPaths = m_mainForm.m_connectNetCamera.m_MediaPath.Split(';');
+            if (mediaPaths.Length > 0)
             {
-                for (int i = 0; i < me.Length; i++)
+                for (int i = 0; i < mediaPaths.Length; i++)
                 {
-                    if (me[i].IndexOf("webcam") == 0)
+                    if (mediaPaths[i].IndexOf("webcam") == 0)
                     {
-                        bjw = false;
+                        bNoWebcam = false;
                         break;
                     }
                 }
@@ -61,7 +60,7 @@ namespace _350Client
                 selRcResolution.Items.Clear();
                 selRcResolution.Items.Add("VGA (640*480)");
                 selRcResolution.Items.Add("HD (1280*720)");
-                if (bjw == true)
+                if (bNoWebcam == true)
                 {
                     selRcResolution.Items.Add("QVGA(320*240)"); 
                 }
@@ -191,10 +190,10 @@ namespace _350Client
         /// </summary>
         private void bkRecCountDown_DoWork(object sender, DoWorkEventArgs e)
         {
-            int n;
+            int startCount;
             m_mainForm.nCountDown = 30;
             m_mainForm.nCountDown = m_mainForm.m_RmStatus.rmRecTime;
-            n = m_mainForm.nCountDown;
+            startCount = m_mainForm.nCountDown;
             while (m_mainForm.nCountDown > 0)
             {
                 Thread.Sleep(1000);
@@ -202,7 +201,7 @@ namespace _350Client
 
                 // Checked only once, exactly three ticks after the start. For example, rmRecTime
                 // 60 is checked when the count reaches 57.
-                if (n - m_mainForm.nCountDown == 3 && m_mainForm.lightPollingRecStatus == 4)
+                if (startCount - m_mainForm.nCountDown == 3 && m_mainForm.lightPollingRecStatus == 4)
                 {
                     // Setting -1 keeps the count non-positive, so nothing later reads the
                     // countdown as still running.
@@ -256,8 +255,8 @@ namespace _350Client
         {
             // The slider runs from 1 to 6, so the label shows 5 to 30 fps. For example, 4 shows 20
             // fps.
-            int kk=tbRcFrameRate.Value*5;
-            gbRcFrameRate.Text = g_resource.GetString("gbRcFrameRate.Text") + "(" + kk.ToString() + " fps)";
+            int fps=tbRcFrameRate.Value*5;
+            gbRcFrameRate.Text = g_resource.GetString("gbRcFrameRate.Text") + "(" + fps.ToString() + " fps)";
         }
     }
 }

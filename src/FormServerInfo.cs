@@ -40,7 +40,7 @@ namespace _350Client
         private TextBox txtNickName;
         public Form1 m_MainForm;
         public NetCamera m_NetCamera;
-        private bool bOpened;
+        private bool bEditing;
         private bool bAutoSearch;
 
 		#region 构造函数
@@ -51,29 +51,30 @@ namespace _350Client
 		public FormServerInfo(Form1 fm)
         {
             this.m_MainForm = fm;
-            this.bOpened = false;
+            this.bEditing = false;
             this.InitializeComponent();
         }
 
         /// <summary>
-        /// Same as adding a new camera, but bAt opens the device search as soon as the form loads.
+        /// Same as adding a new camera, but bAutoSearch opens the device search as soon as the form
+        /// loads.
         /// </summary>
-        public FormServerInfo(Form1 fm, bool bAt)
+        public FormServerInfo(Form1 fm, bool bAutoSearch)
         {
             this.m_MainForm = fm;
-            this.bOpened = false;
-            this.bAutoSearch = bAt;
+            this.bEditing = false;
+            this.bAutoSearch = bAutoSearch;
             this.InitializeComponent();
         }
 
         /// <summary>
         /// Edits the given camera; on load its address and serial number become read-only.
         /// </summary>
-        public FormServerInfo(Form1 fm, NetCamera nc1)
+        public FormServerInfo(Form1 fm, NetCamera nc)
         {
             this.m_MainForm = fm;
-            this.m_NetCamera = nc1;
-            this.bOpened = true;
+            this.m_NetCamera = nc;
+            this.bEditing = true;
             this.InitializeComponent();
         }
 		#endregion
@@ -90,7 +91,7 @@ namespace _350Client
             {
                 this.LoadNetCamera();
             }
-            if (this.bOpened)
+            if (this.bEditing)
             {
                 this.txtUID.ReadOnly = true;
                 this.txtIP.ReadOnly = true;
@@ -216,10 +217,10 @@ namespace _350Client
             }
             // An empty nickname gets "CAM_" plus the UID in the box, but the press still ends
             // below, so the generated name is saved only on the next press.
-            bool nnull= false;
+            bool bNickNameEmpty= false;
             if (this.txtNickName.Text.Trim().Equals(""))
             {
-                nnull= true;
+                bNickNameEmpty= true;
                 this.txtNickName.Text = "CAM_" + this.txtUID.Text;
             }
             else
@@ -249,7 +250,7 @@ namespace _350Client
                 MessageBox.Show(Resources.msg6, Resources.msgtitle0, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            if (nnull)
+            if (bNickNameEmpty)
             {
                 MessageBox.Show(Resources.msg12, Resources.msgtitle0, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;

@@ -11,11 +11,11 @@ namespace _350Client
         public String sTag;
         public Image iTag;
         public int idPreview;
-        public MyTag(String s1, Image i1, int n1)
+        public MyTag(String text, Image image, int previewIndex)
         {
-            sTag = s1;
-            iTag = i1;
-            idPreview = n1;
+            sTag = text;
+            iTag = image;
+            idPreview = previewIndex;
         }
     }
 }
